@@ -746,7 +746,7 @@ namespace PelroLor
                     System.IO.Directory.CreateDirectory(saveFolder);
                 }
                 string savePath = System.IO.Path.Combine(saveFolder, "source.jpg");
-                System.IO.Path.ChangeExtension(savePath, SaveFormatException);
+                savePath = System.IO.Path.ChangeExtension(savePath, SaveFormatException);
                 LightDXDLL.TakePicture(hldxPtr, savePath);
                 // If TakePicture wrote no file, the deskew is abandoned and the button re-enabled.
                 if (!System.IO.File.Exists(savePath))

@@ -562,12 +562,14 @@ namespace PelroLor {
             this.comboSrc.IsEnabled = true;
         }
         /// <summary>
-        /// Called when picking ends. The earlier ObjMode is restored only when the user did not
-        /// cancel and a mode was saved. PerspectiveLeave runs in every case.
+        /// Called when picking ends. The earlier ObjMode is restored, from the version-specific
+        /// button PerspectiveEnter kept it in, only when the user did not cancel and a mode was
+        /// saved. PerspectiveLeave runs in every case.
         /// </summary>
         private void PerspectiveResult(bool value, bool isCancel, Point[] values) {
-            if (!isCancel && btnPerspective.Tag != null)
-                winCanvas.ObjMode = (int)btnPerspective.Tag;
+            object mode = App.Version < 3 ? btnPerspectiveI.Tag : btnPerspective.Tag;
+            if (!isCancel && mode != null)
+                winCanvas.ObjMode = (int)mode;
             PerspectiveLeave();
             if (value) {
                 // Points are copied by index, so values must hold no more entries than

@@ -125,7 +125,7 @@ namespace PelroLor
             // window.
             DeactivateCam();
 
-            if (videoProperty.deviceType == VideoProperty.DeviceType.NI)
+            if (videoProperty.deviceType == VideoProperty.DeviceType.NICapUSB)
             {
                 hldxPtr = LightDXDLL.InitLightDX();
                 LightDXDLL.AD_SetupParentWindow(hldxPtr, winForm.UseHandle);

@@ -1,10 +1,6 @@
-using ImageProcessor;
-
 using Microsoft.Win32;
 
 using MODI;
-
-using PelroLor.CustomControl;
 
 using System.Windows;
 using System.Windows.Controls;

@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using WpfCabinetImager.NIDevice;
 
 namespace PelroLor
 {
@@ -251,7 +250,7 @@ namespace PelroLor
 
     public static void SetPath(String path)
     {
-      root = path;
+      App.MainFolder = path;
     }
 
     public void RefreshPath()
@@ -836,7 +835,7 @@ namespace PelroLor
     }
     #endregion
 
-    public void SetPosition(double left, double top, double width, double shift)
+    public void SetPosition(double left, double top, double width, double shift = 0)
     {
       this.Top = top;
       this.Left = left + width + shift;

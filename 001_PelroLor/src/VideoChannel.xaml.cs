@@ -95,7 +95,6 @@ namespace PelroLor {
         public static string CAM_INI = "Parameter.ini";
         public static bool enableSubCam = true;
 
-        private static string root;
         private static DropShadowEffect dsEffect = new DropShadowEffect() {
             Color = Colors.Gold,
             BlurRadius = 15,

@@ -526,12 +526,11 @@ namespace PelroLor
         }
 
         /// <summary>
-        /// Numbers the hosts from 1 in buffer order, which differs from the 0-based Page scheme
-        /// used elsewhere.
+        /// Numbers the hosts from 0 in buffer order, the 0-based Page scheme used elsewhere.
         /// </summary>
         public void RefrashImagePage()
         {
-            int page = 1;
+            int page = 0;
             foreach (ImageHost host in imgHosts)
             {
                 host.Page = page++;
