@@ -1686,7 +1686,7 @@ namespace PelroLor
                     path = Directory.GetParent(folderBrowserDialog1.SelectedPath).FullName;
                     string folder = Path.GetFileNameWithoutExtension(folderBrowserDialog1.SelectedPath);
                     radioCams[RadioCams.currentIndex].videoChannel.FolderPath = folder;
-                    radioCams[RadioCams.currentIndex].videoChannel.textBoxFolder.Text = folderBrowserDialog1.SelectedPath;
+                    radioCams[RadioCams.currentIndex].videoChannel.textBoxFolder.Text = folder;
                 }
                 textBoxPath.Text = path;
                 VideoChannel.SetPath(path);

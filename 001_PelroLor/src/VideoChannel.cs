@@ -129,7 +129,7 @@ namespace PelroLor
     {
       Dictionary<string, string> cmd = App.ConfigCam[index];
       folder = cmd["ClientImagePath"];
-      textBoxFolder.Text = FolderPath;
+      textBoxFolder.Text = folder;
       string s = cmd["DeviceType"];
       switch (s)
       {
