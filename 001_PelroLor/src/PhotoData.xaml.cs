@@ -159,18 +159,20 @@ namespace PelroLor
         }
 
         /// <summary>
-        /// Decodes the picture at the thumbnail width only; OnLoad closes the file at once, so it
-        /// can still be renamed or deleted.
+        /// Decodes the picture at the thumbnail width only; the file is shared for writing and
+        /// deleting while it is read and closed at once, so it can still be renamed or deleted.
         /// </summary>
         private static BitmapImage LoadThumbnail(string path, int size)
         {
             BitmapImage image = new BitmapImage();
-            image.BeginInit();
-            image.UriSource = new Uri(path);
-            image.DecodePixelWidth = size;
-            image.CacheOption = BitmapCacheOption.OnLoad;
-            image.CreateOptions = BitmapCreateOptions.IgnoreImageCache;
-            image.EndInit();
+            using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+            {
+                image.BeginInit();
+                image.StreamSource = stream;
+                image.DecodePixelWidth = size;
+                image.CacheOption = BitmapCacheOption.OnLoad;
+                image.EndInit();
+            }
             image.Freeze();
             return image;
         }
