@@ -613,6 +613,8 @@ namespace PelroLor
                     return;
 
                 case 101:
+                    // The mode may stay 101 after picking has ended (VideoChannel restores it).
+                    if (perspective == null) return;
                     if (e.ClickCount == 2)
                     {
                         EndPerspective(true, false);
