@@ -1684,7 +1684,7 @@ namespace PelroLor
                 if (Directory.GetParent(folderBrowserDialog1.SelectedPath) != null)
                 {
                     path = Directory.GetParent(folderBrowserDialog1.SelectedPath).FullName;
-                    string folder = Path.GetFileNameWithoutExtension(folderBrowserDialog1.SelectedPath);
+                    string folder = Path.GetFileName(folderBrowserDialog1.SelectedPath);
                     radioCams[RadioCams.currentIndex].videoChannel.FolderPath = folder;
                     radioCams[RadioCams.currentIndex].videoChannel.textBoxFolder.Text = folder;
                 }

@@ -893,12 +893,12 @@ namespace PelroLor
                         WinProcessing win;
                         if ((bool)radioFtpHost.IsChecked)
                         {
-                            win = new WinProcessing(textBoxHost.Text, fileName, textFtpAccount.Text, pwBoxFtp.Password);
+                            win = new WinProcessing(textBoxHost.Text, data.filePath, textFtpAccount.Text, pwBoxFtp.Password);
                         }
                         else
                         {
                             string localFolder = GetFullFtpPath(true);
-                            win = new WinProcessing(localFolder, fileName, textFtpAccount.Text, pwBoxFtp.Password);
+                            win = new WinProcessing(localFolder, data.filePath, textFtpAccount.Text, pwBoxFtp.Password);
                         }
 
                         if ((bool)win.ShowDialog())

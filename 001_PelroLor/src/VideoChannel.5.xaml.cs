@@ -49,6 +49,7 @@ namespace PelroLor
         /// </summary>
         public string GetNewFileName(string formatExt)
         {
+            Directory.CreateDirectory(FolderPath);
             var rt = Path.Combine(FolderPath, textBoxFile.Text);
 
             string tt;

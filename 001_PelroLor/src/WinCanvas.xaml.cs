@@ -520,6 +520,7 @@ namespace PelroLor
             }
             perspectiveArea.Visibility = Visibility.Visible;
             ShowPerspective();
+            Activate();
         }
 
         #endregion Public Method
@@ -547,7 +548,6 @@ namespace PelroLor
             if (!alloClose)
             {
                 e.Cancel = true;
-                Hide();
             }
         }
 

@@ -526,14 +526,13 @@ namespace PelroLor
         }
 
         /// <summary>
-        /// Numbers the hosts from 0 in buffer order, the 0-based Page scheme used elsewhere.
+        /// Numbers each host by its file's place in photoList, the 0-based Page scheme used elsewhere.
         /// </summary>
         public void RefrashImagePage()
         {
-            int page = 0;
             foreach (ImageHost host in imgHosts)
             {
-                host.Page = page++;
+                host.Page = photoList.IndexOf(host.filename);
             }
         }
 
@@ -1125,7 +1124,7 @@ namespace PelroLor
                         SaveMultiTiffBack(fileName, photoList.ToArray());
                         photoList.Clear();
                         photoList.Add(fileName);
-                        SelectPhoto = photoList.Count - 1;
+                        RefreshBuff(0);
                     }
                     AddToGallery(fileName);
                     return;
