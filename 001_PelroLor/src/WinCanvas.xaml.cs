@@ -93,7 +93,7 @@ namespace PelroLor
         #region Variable
 
         /// <summary>
-        /// Lets Close() really close the window; otherwise closing only hides it.
+        /// Lets Close() really close the window; otherwise closing is cancelled.
         /// </summary>
         public bool alloClose = false;
 
