@@ -135,7 +135,7 @@ namespace PelroLor {
         {
             foreach(var arg in argument)
             {
-                if(arg[0] != '/' || arg.Length < 2)
+                if(arg.Length < 2 || arg[0] != '/')
                     break;
 
                 switch(arg[1])

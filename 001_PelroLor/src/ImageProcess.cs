@@ -96,13 +96,13 @@ namespace PelroLor
             // Copy existing pixel data
             bitmap.CopyPixels(newPixels, stride, 0);
 
-            // Steps 4 bytes and inverts the first three, so this assumes a 4-byte pixel such as
-            // Bgra32 or Bgr32, with alpha kept.
-            for (int i = 0; i < newPixels.Length; i+=4)
+            // Steps one pixel at a time and inverts up to its first three bytes, so a 4-byte pixel
+            // such as Bgra32 or Bgr32 keeps its alpha.
+            int bytesPerPixel = (image.Format.BitsPerPixel + 7) / 8;
+            for (int i = 0; i < newPixels.Length; i += bytesPerPixel)
             {
-                newPixels[i] = (byte)(255 - newPixels[i]);
-                newPixels[i + 1] = (byte)(255 - newPixels[i + 1]);
-                newPixels[i + 2] = (byte)(255 - newPixels[i + 2]);
+                for (int c = 0; c < bytesPerPixel && c < 3; c++)
+                    newPixels[i + c] = (byte)(255 - newPixels[i + c]);
             }
 
             // copy adjusted pixel data to bitmap

@@ -162,15 +162,20 @@ namespace PelroLor
         /// <summary>
         /// Image Filename으로 Image 합치기
         /// </summary>
-        public static void MergeImage(string[] fileNames, bool isHor)
+        public static System.Drawing.Image MergeImage(string[] fileNames, bool isHor)
         {
-            // The loaded images are not disposed here and keep their files open; the merged result
-            // goes into this local array and never reaches the caller.
+            // The loaded images are disposed once merged, which frees their files; the merged
+            // result is returned, and the caller disposes it.
             System.Drawing.Image[] imageArray = new System.Drawing.Image[fileNames.Length];
             for (int i = 0; i < imageArray.Length; i++)
                 imageArray[i] = System.Drawing.Image.FromFile(fileNames[i]);
 
+            System.Drawing.Image first = imageArray[0];
             MergeImage(imageArray, isHor);
+            first.Dispose();
+            for (int i = 1; i < imageArray.Length; i++)
+                imageArray[i].Dispose();
+            return imageArray[0];
         }
 
         public static BitmapSource MergeImage(BitmapSource img1, BitmapSource img2, bool isVertical, System.Windows.Media.Brush brush)

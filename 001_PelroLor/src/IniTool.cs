@@ -100,9 +100,9 @@ namespace PelroLor {
         /// <param name="path">The path.</param>
         public static void SaveINI(string section, Dictionary<string, string> outDictionary, string path)
         {
-            // Creates the folder that holds the file. CreateDirectory does nothing if that folder
-            // already exists.
-            if (!Directory.Exists(path))
+            // Creates the folder that holds the file, if the path names one. CreateDirectory does
+            // nothing if that folder already exists.
+            if (!string.IsNullOrEmpty(Path.GetDirectoryName(path)))
                 Directory.CreateDirectory(Path.GetDirectoryName(path));
             foreach (string key in outDictionary.Keys.ToArray())
                 Write(section, key, outDictionary[key], path);

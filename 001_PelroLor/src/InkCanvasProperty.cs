@@ -32,6 +32,7 @@ namespace PelroLor {
             this.itemMode = 3;
             this._drawAttributes = new System.Windows.Ink.DrawingAttributes();
             this._drawAttributes.Color = color;
+            this._color = color;
             this._inkMode = value;
             this._pentype = 0;
         }

@@ -1771,6 +1771,7 @@ namespace PelroLor
                 String filter = process.StandardOutput.ReadLine();
                 // Output is read before waiting so the tool cannot block on a full output pipe.
                 process.WaitForExit();
+                process.Dispose();
                 if (filter == null || filter == string.Empty) return;
                 string fname = Path.GetDirectoryName(filename);
                 string ext = Path.GetExtension(filename);                

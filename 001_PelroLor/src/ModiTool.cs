@@ -91,8 +91,16 @@ namespace PelroLor
             }
             hasModi = true;
             MODI.Document mDoc = new MODI.Document();
-            mDoc.Create(filename);
-            MODI.Image mImage = mDoc.Images[0];
+            MODI.Image mImage;
+            try
+            {
+                mDoc.Create(filename);
+                mImage = mDoc.Images[0];
+            }
+            catch
+            {
+                return 2;
+            }
             try
             {
                 mImage.OCR(mLang, true, true);
@@ -332,6 +340,14 @@ namespace PelroLor
                         // Text and index lists are changed together so they stay aligned.
                         tempText[nowLine].Insert(addIndex, text);
                         lines[nowLine].Insert(addIndex, index);
+                        // A word put first takes no space, and the word it displaced gets one.
+                        if (addIndex == 0)
+                        {
+                            string next = wordText[lines[nowLine][1]];
+                            tempText[nowLine][0] = wordText[index];
+                            if (Encoding.GetEncoding("BIG5").GetBytes(next.Substring(0, 1)).Length != 2)
+                                tempText[nowLine][1] = " " + next;
+                        }
                     }
                     if (textRect[index].X < sPoints[nowLine].X)
                     {

@@ -164,7 +164,7 @@ namespace PelroLor
             if (e.Key == Key.Return)
             {
                 textBox.SelectedText = Environment.NewLine;
-                textBox.Select(textBox.SelectionStart + 1, 0);
+                textBox.Select(textBox.SelectionStart + Environment.NewLine.Length, 0);
                 e.Handled = true;
             }
         }

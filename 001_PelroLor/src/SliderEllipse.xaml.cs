@@ -178,18 +178,18 @@ namespace PelroLor
             if (bar.IsMouseCaptured)
             {
                 bar.ReleaseMouseCapture();
-                // A click on the bar moves the value one step towards the click, but only if the
-                // mouse is released over the bar.
+                // A click on the bar moves the value one step towards the click, within the range,
+                // but only if the mouse is released over the bar.
                 if (bar.IsMouseOver)
                 {
                     double leftValue = Canvas.GetLeft(brickEllipse);
                     if (e.GetPosition(this.bar).X > leftValue)
                     {
-                        Value += step;
+                        Value = Math.Min(Value + step, MaxValue);
                     }
                     else
                     {
-                        Value -= step;
+                        Value = Math.Max(Value - step, MinValue);
                     }
                 }
                 e.Handled = true;

@@ -164,9 +164,10 @@ namespace PelroLor
             var right = 0;
             var top = 0;
             var bottom = 0;
-            // This loop pumps messages until the source reports a non-zero width and height. It
-            // has no time limit, so it keeps waiting for as long as the source reports zero.
-            while (bottom == 0 || right == 0)
+            // When a camera opened, this loop pumps messages until the source reports a non-zero
+            // width and height. It has no time limit, so it keeps waiting for as long as the source
+            // reports zero.
+            while (hasCam && (bottom == 0 || right == 0))
             {
                 LightDXDLL.AD_GetRcSrc(hldxPtr, ref top, ref left, ref bottom, ref right);
                 System.Windows.Forms.Application.DoEvents();

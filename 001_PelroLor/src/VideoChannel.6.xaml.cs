@@ -65,9 +65,9 @@ namespace PelroLor
             {
                 // The section name is numbered from 1 (index 0 reads SetTwain1), while FOV and
                 // rotation use the unnumbered section.
-                videoProperty.rotateAngle = Convert.ToDouble(App.Read(string.Format("SetTwain{0}",index+1), "DeskewPreview"));
-                // This is reached only if reading and converting the value succeeded.
-                checkDeskew.IsChecked = true;
+                double deskew = Convert.ToDouble(App.Read(string.Format("SetTwain{0}",index+1), "DeskewPreview"));
+                // This is reached only if reading and converting the value succeeded; 0 means off.
+                checkDeskew.IsChecked = deskew != 0;
             }
             catch(Exception ex)
             {
