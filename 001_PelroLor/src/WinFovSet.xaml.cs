@@ -126,6 +126,7 @@ namespace PelroLor
             // deleted after measuring.
             fileName = System.IO.Path.Combine(fileName, "ictempFile.jpg");
             image.Save(fileName);
+            image.Dispose();
 
             if (!File.Exists(fileName))
             {

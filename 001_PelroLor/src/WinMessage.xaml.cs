@@ -232,39 +232,53 @@ namespace PelroLor
         private void createPDF_DoWork(object sender, DoWorkEventArgs e)
         {
             string[] jpgs = new string[para2.Length];
-            // Marks which entries are temporary copies, so only those are deleted after the PDF is
-            // written.
+            // Marks which entries are temporary copies, so only those are deleted once the PDF is
+            // written or the work fails.
             bool[] cached = new bool[para2.Length];
-            for (int i = 0; i < jpgs.Length; i++)
+            try
             {
-                string ext = Path.GetExtension(para2[i]);
-                if (ext != ".jpg" && ext != ".jpeg")
+                for (int i = 0; i < jpgs.Length; i++)
                 {
-                    string tempFile = Path.GetTempFileName();
-                    Image img = Image.FromFile(para2[i]);
-                    img.Save(tempFile, ImageFormat.Jpeg);
-                    img.Dispose();
-                    jpgs[i] = tempFile;
-                    cached[i] = true;
+                    string ext = Path.GetExtension(para2[i]);
+                    if (ext != ".jpg" && ext != ".jpeg")
+                    {
+                        string tempFile = Path.GetTempFileName();
+                        jpgs[i] = tempFile;
+                        cached[i] = true;
+                        using (Image img = Image.FromFile(para2[i]))
+                        {
+                            img.Save(tempFile, ImageFormat.Jpeg);
+                        }
+                    }
+                    else
+                    {
+                        jpgs[i] = para2[i];
+                    }
                 }
-                else
-                {
-                    jpgs[i] = para2[i];
-                }
+                ImageTool.Jpeg2PDF(para, jpgs);
             }
-            ImageTool.Jpeg2PDF(para, jpgs);
-            for (int i = 0; i < jpgs.Length; i++)
+            finally
             {
-                if (cached[i])
+                for (int i = 0; i < jpgs.Length; i++)
                 {
-                    File.Delete(jpgs[i]);
+                    if (cached[i])
+                    {
+                        File.Delete(jpgs[i]);
+                    }
                 }
             }
         }
 
+        /// <summary>
+        /// Shows the worker's error, if any; DialogResult is false when the PDF was not made.
+        /// </summary>
         private void createPDF_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            this.Close();
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+            }
+            DialogResult = e.Error == null;
         }
     }
 }

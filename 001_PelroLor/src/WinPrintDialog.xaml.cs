@@ -130,10 +130,12 @@ namespace PelroLor
                 cbi.Content = new String(item.PaperName.ToCharArray());
                 cbi.Tag = item;
                 comboPaper.Items.Add(cbi);
-                // A4 is preselected when the printer offers it; if not, the selection stays empty.
+                // A4 is preselected when the printer offers it; if not, the first paper is.
                 if (item.PaperName == "A4")
                     comboPaper.SelectedItem = cbi;
             }
+            if (comboPaper.SelectedItem == null && comboPaper.Items.Count > 0)
+                comboPaper.SelectedIndex = 0;
             comboPaper.SelectionChanged += new SelectionChangedEventHandler(combo_SelectionChanged);
 
             // The printable area is in hundredths of an inch; its offset is used as the preview

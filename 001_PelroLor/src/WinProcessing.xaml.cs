@@ -124,10 +124,12 @@ namespace PelroLor
 
                 // The whole file is read into memory first, so the byte array length limits the
                 // file size and sets the progress scale.
-                FileStream stream = File.OpenRead(inFullPathToLocalFile);
-                byte[] bytes = new byte[stream.Length];
-                stream.Read(bytes, 0, bytes.Length);
-                stream.Close();
+                byte[] bytes;
+                using (FileStream stream = File.OpenRead(inFullPathToLocalFile))
+                {
+                    bytes = new byte[stream.Length];
+                    stream.Read(bytes, 0, bytes.Length);
+                }
 
                 using (Stream requestStream = request.GetRequestStream())
                 {

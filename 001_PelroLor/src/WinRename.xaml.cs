@@ -2,7 +2,6 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Text;
-using System.Text.RegularExpressions;
 
 namespace PelroLor
 {
@@ -75,8 +74,7 @@ namespace PelroLor
             }
 
             // check string legality
-            Regex regex = new Regex("[/\\\\<>*?]");
-            if (regex.IsMatch(strChk))
+            if (strChk.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
             {
                 MessageBox.Show(illeagle);
                 return;

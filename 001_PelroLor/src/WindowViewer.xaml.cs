@@ -1009,7 +1009,7 @@ namespace PelroLor
         {
             if (textBoxOpacity != null)
             {
-                textBoxOpacity.Text = string.Format("{0:1}", sliderOpacity.Value.ToString());
+                textBoxOpacity.Text = string.Format("{0:0.0}", sliderOpacity.Value);
                 ImageHost.drawOpacity = sliderOpacity.Value;
             }
         }
@@ -1505,19 +1505,25 @@ namespace PelroLor
                     return;
                 }
                 List<string> tempFiles = new List<string>();
-                foreach (ImageHost host in imgHosts)
+                try
                 {
-                    if (host.HasImage())
+                    foreach (ImageHost host in imgHosts)
                     {
-                        string tempFile = Path.GetTempFileName();
-                        host.SaveCanvas(tempFile, 0, 100);
-                        tempFiles.Add(tempFile);
+                        if (host.HasImage())
+                        {
+                            string tempFile = Path.GetTempFileName();
+                            tempFiles.Add(tempFile);
+                            host.SaveCanvas(tempFile, 0, 100);
+                        }
                     }
+                    ImageTool.Jpeg2PDF(dialog.FileName, tempFiles.ToArray());
                 }
-                ImageTool.Jpeg2PDF(dialog.FileName, tempFiles.ToArray());
-                foreach (string tempFile in tempFiles.ToArray())
+                finally
                 {
-                    File.Delete(tempFile);
+                    foreach (string tempFile in tempFiles.ToArray())
+                    {
+                        File.Delete(tempFile);
+                    }
                 }
             }
         }
@@ -1721,29 +1727,36 @@ namespace PelroLor
             // entries to delete afterwards, so the originals are never removed.
             string[] jpegFiles = new string[fileList.Length];
             bool[] isTemp = new bool[fileList.Length];
-            for (int i = 0; i < jpegFiles.Length; i++)
+            try
             {
-                string ext = Path.GetExtension(fileList[i]);
-                if (ext != ".jpg" && ext != ".jpeg")
+                for (int i = 0; i < jpegFiles.Length; i++)
                 {
-                    string tempFile = Path.GetTempFileName();
-                    System.Drawing.Image image = System.Drawing.Image.FromFile(fileList[i]);
-                    image.Save(tempFile, System.Drawing.Imaging.ImageFormat.Jpeg);
-                    image.Dispose();
-                    jpegFiles[i] = tempFile;
-                    isTemp[i] = true;
+                    string ext = Path.GetExtension(fileList[i]);
+                    if (ext != ".jpg" && ext != ".jpeg")
+                    {
+                        string tempFile = Path.GetTempFileName();
+                        jpegFiles[i] = tempFile;
+                        isTemp[i] = true;
+                        using (System.Drawing.Image image = System.Drawing.Image.FromFile(fileList[i]))
+                        {
+                            image.Save(tempFile, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        }
+                    }
+                    else
+                    {
+                        jpegFiles[i] = fileList[i];
+                    }
                 }
-                else
-                {
-                    jpegFiles[i] = fileList[i];
-                }
+                ImageTool.Jpeg2PDF(filename, jpegFiles);
             }
-            ImageTool.Jpeg2PDF(filename, jpegFiles);
-            for (int i = 0; i < jpegFiles.Length; i++)
+            finally
             {
-                if (isTemp[i])
+                for (int i = 0; i < jpegFiles.Length; i++)
                 {
-                    File.Delete(jpegFiles[i]);
+                    if (isTemp[i])
+                    {
+                        File.Delete(jpegFiles[i]);
+                    }
                 }
             }
         }
@@ -1766,10 +1779,12 @@ namespace PelroLor
             switch (mode)
             {
                 case 1:
-                    saveDialog.FileName = string.Empty;
-                    if (saveDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                    System.Windows.Forms.SaveFileDialog tiffDialog = new System.Windows.Forms.SaveFileDialog();
+                    tiffDialog.Filter = "Multi-page tiff|*.tif;*.tiff";
+                    tiffDialog.FilterIndex = 0;
+                    if (tiffDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                     {
-                        string tiffPath = saveDialog.FileName;
+                        string tiffPath = tiffDialog.FileName;
                         SaveMultiTiffBack(tiffPath, photoList.ToArray());
                         UpdateGallery(tiffPath);
                         mail.AddAttachment(tiffPath);
@@ -1787,9 +1802,9 @@ namespace PelroLor
                     {
                         string pdfPath = pdfDialog.FileName;
                         WinMessage message = new WinMessage(false, false, true, "Saving...", (byte)1, pdfPath, photoList.ToArray());
-                        message.ShowDialog();
-                        // The PDF is attached only if the background save produced the file.
-                        if (File.Exists(pdfPath))
+                        // The PDF is attached only if the background save succeeded and produced
+                        // the file.
+                        if (message.ShowDialog() == true && File.Exists(pdfPath))
                         {
                             mail.AddAttachment(pdfPath);
                         }
