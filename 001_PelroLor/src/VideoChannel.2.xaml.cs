@@ -837,13 +837,14 @@ namespace PelroLor
                 }
 
                 // Any null image ends the grab here and re-enables the button. Images already
-                // taken are not disposed on this path.
+                // taken are disposed on this path.
                 foreach (System.Drawing.Image image in imagesDisp)
                 {
                     if (image == null)
                     {
                         System.Windows.MessageBox.Show("TakePictureDisp is null");
                         btnGrab.IsEnabled = true;
+                        foreach (System.Drawing.Image taken in imagesDisp) { if (taken != null) taken.Dispose(); }
                         return;
                     }
                 }
@@ -939,14 +940,21 @@ namespace PelroLor
             int min = 0;
             int hour = 0;
 
-            sec = Convert.ToInt16(textBoxTime.Text);
+            // A non-numeric or out-of-range value is shown and leaves sec at 0, so it falls back to
+            // 3 seconds below.
+            try
+            {
+                sec = Convert.ToInt16(textBoxTime.Text);
+            }
+            catch (Exception ex)
+            {
+                System.Windows.MessageBox.Show(ex.Message);
+            }
             // The raw seconds are stored before the split, so grabInterval keeps the total, not
             // the remainder.
             videoProperty.grabInterval = sec;
             // The seconds from the text box are split into hours, minutes and seconds for the
-            // TimeSpan. For example, 3725 gives 1 hour, 2 minutes, 5 seconds. A non-numeric or
-            // out-of-range value throws from Convert.ToInt16 before the timer starts, leaving the
-            // grab buttons disabled.
+            // TimeSpan. For example, 3725 gives 1 hour, 2 minutes, 5 seconds.
             min = sec / 60;
             if (min != 0)
             {
@@ -957,10 +965,10 @@ namespace PelroLor
                     min -= hour * 60;
                 }                   
             }
-            // Zero hours, minutes and seconds after the split means an empty or zero interval, so
-            // it falls back to 3 seconds and writes that back to the box. A TimeSpan of zero would
-            // make the timer tick continuously.
-            if (sec == 0 && min == 0 && hour == 0) { sec = 3; textBoxTime.Text = "3"; }
+            // No positive part after the split means an empty, zero or negative interval, so it
+            // falls back to 3 seconds and writes that back to the box. A TimeSpan of zero would
+            // make the timer tick continuously, and a negative one is refused by the timer.
+            if (sec <= 0 && min <= 0 && hour <= 0) { sec = 3; textBoxTime.Text = "3"; }
             
             grabTimer.Interval = new TimeSpan(hour, min, sec);
 
@@ -1019,11 +1027,21 @@ namespace PelroLor
             }
             catch (Exception ex)
             {
+                // If capture setup threw, the button and timer are put back as before the click,
+                // without running the stop handler, as nothing is recording.
                 System.Windows.MessageBox.Show(ex.Message);
+                System.Windows.Controls.Primitives.ToggleButton toggle = (System.Windows.Controls.Primitives.ToggleButton)sender;
+                toggle.Unchecked -= btnRecord_Unchecked;
+                toggle.IsChecked = false;
+                toggle.Unchecked += btnRecord_Unchecked;
+                btnRecord.Content = btnRecord.Resources["start"];
+                btnRecord.ToolTip = this.FindResource("v_tipRecord");
+                btnRecord.Effect = null;
+                winTimer.Close();
+                btnRecord.IsEnabled = true;
+                return;
             }
 
-            // Recording is flagged and the button re-enabled even when capture setup threw, after
-            // the error message is shown.
             recording = true;
             btnRecord.IsEnabled = true;
 

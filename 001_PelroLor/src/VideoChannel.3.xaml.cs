@@ -414,8 +414,10 @@ namespace PelroLor
 
                 encoder.Frames.Add(BitmapFrame.Create(targetBitmap));
                 encoder.Save(ms);
+                // The captured image is no longer used once encoded. The stream is left open, as
+                // GDI+ reads from it for the new image's whole life.
+                img.Dispose();
                 img = System.Drawing.Image.FromStream(ms);
-                ms.Close();
             }
 
             // Inversion runs after the watermark is drawn, so the watermark colours are inverted
@@ -589,12 +591,15 @@ namespace PelroLor
         {
             winCanvas.ShowMessage(msgTimeGrabs);
 
+            System.Drawing.Image bitmap = null;
             try
             {
-                var bitmap = TakePicture();
+                bitmap = TakePicture();
+                // No picture skips this tick; TakePicture has already shown any error.
+                if (bitmap == null) return;
 
                 // If AddPhotoData returns null, timed grabbing stops by unchecking the grab
-                // button, and that bitmap is not disposed.
+                // button, and that bitmap is disposed.
                 if (enableGallery)
                 {
                     string new_name = GetNewFileName();
@@ -603,6 +608,7 @@ namespace PelroLor
                     if (pd == null)
                     {
                         btnGrabs.IsChecked = false;
+                        bitmap.Dispose();
                         return;
                     }
 
@@ -625,6 +631,7 @@ namespace PelroLor
             }
             catch (Exception exp)
             {
+                if (bitmap != null) bitmap.Dispose();
                 MessageBox.Show(exp.Message);
                 btnGrabs.IsChecked = false;
 

@@ -218,8 +218,8 @@ namespace PelroLor {
         }
         
         /// <summary>
-        /// Values below 3 are raised to 3. Non-numeric text is replaced with "1". Only
-        /// FormatException is caught here.
+        /// Values below 3 are raised to 3. Non-numeric or out-of-range text is shown and replaced
+        /// with "3".
         /// </summary>
         private void textBoxTime_LostFocus(object sender, System.Windows.RoutedEventArgs e) {
             try {
@@ -227,9 +227,9 @@ namespace PelroLor {
                 if (time < 3) {
                     textBoxTime.Text = "3";
                 }
-            } catch (System.FormatException err) {
+            } catch (System.Exception err) {
                 MessageBox.Show(err.Message);
-                textBoxTime.Text = "1";
+                textBoxTime.Text = "3";
             }
         }
         
@@ -427,7 +427,8 @@ namespace PelroLor {
                     RenderTargetBitmap rtb = new RenderTargetBitmap(source.PixelWidth, source.PixelHeight, 96, 96, PixelFormats.Pbgra32);
                     rtb.Render(dv);
                     // The watermarked render is encoded in the chosen save format and decoded back
-                    // into a GDI+ Bitmap, because the save call below takes a Bitmap.
+                    // into a GDI+ Bitmap, because the save call below takes a Bitmap. The stream is
+                    // left open, as GDI+ reads from it for the new Bitmap's whole life.
                     MemoryStream exportedStream = new MemoryStream();
                     BitmapEncoder encoder;
                     switch (saveFormat.ToString()) {
@@ -450,8 +451,8 @@ namespace PelroLor {
                     }
                     encoder.Frames.Add(BitmapFrame.Create(rtb));
                     encoder.Save(exportedStream);
+                    bitmap.Dispose();
                     bitmap = (System.Drawing.Bitmap)System.Drawing.Image.FromStream(exportedStream);
-                    exportedStream.Close();
                 }
 
                 if (btnInvert.IsChecked.Value)
@@ -465,6 +466,7 @@ namespace PelroLor {
                 fileName += SaveFormatException;
                 outName = fileName;
                 ImageTool.SaveImage(bitmap, fileName, this.saveFormat, videoProperty.Depth, videoProperty.JpgQuality);
+                bitmap.Dispose();
             }
             #endregion
             return true;
