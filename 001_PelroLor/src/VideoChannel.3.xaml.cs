@@ -982,8 +982,8 @@ namespace PelroLor
         {
             if (textBoxOpacity1 != null)
             {
-                // The slider value's string is formatted as it stands.
-                textBoxOpacity1.Text = String.Format("{0:1}", sliderOpacity1.Value.ToString());
+                // The slider value is shown with one decimal.
+                textBoxOpacity1.Text = String.Format("{0:0.0}", sliderOpacity1.Value);
                 winCanvas.drawOpacity = sliderOpacity1.Value;
             }
         }
