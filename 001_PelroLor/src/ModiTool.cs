@@ -311,13 +311,6 @@ namespace PelroLor
                 {
                     int nowLine = lineIndex[index] - 1;
                     string text = wordText[index];
-                    // A space goes before a word only when its first character does not encode to
-                    // two bytes in BIG5, so Chinese characters run on without gaps.
-                    if (tempText[nowLine].Count > 0 &&
-                        Encoding.GetEncoding("BIG5").GetBytes(text.Substring(0, 1)).Length != 2)
-                    {
-                        text = " " + text;
-                    }
                     if (lines[nowLine].Count == 0)
                     {
                         tempText[nowLine].Add(text);
@@ -340,14 +333,6 @@ namespace PelroLor
                         // Text and index lists are changed together so they stay aligned.
                         tempText[nowLine].Insert(addIndex, text);
                         lines[nowLine].Insert(addIndex, index);
-                        // A word put first takes no space, and the word it displaced gets one.
-                        if (addIndex == 0)
-                        {
-                            string next = wordText[lines[nowLine][1]];
-                            tempText[nowLine][0] = wordText[index];
-                            if (Encoding.GetEncoding("BIG5").GetBytes(next.Substring(0, 1)).Length != 2)
-                                tempText[nowLine][1] = " " + next;
-                        }
                     }
                     if (textRect[index].X < sPoints[nowLine].X)
                     {
@@ -372,6 +357,14 @@ namespace PelroLor
                 StringBuilder sb = new StringBuilder();
                 for (int index = 0; index < tempText[i].Count; index++)
                 {
+                    // A space goes before every word but the first only when its first
+                    // character does not encode to two bytes in BIG5, so Chinese characters run
+                    // on without gaps.
+                    if (index > 0 &&
+                        Encoding.GetEncoding("BIG5").GetBytes(tempText[i][index].Substring(0, 1)).Length != 2)
+                    {
+                        sb.Append(" ");
+                    }
                     sb.Append(tempText[i][index]);
                 }
                 lineContent[i] = sb.ToString();
