@@ -1,5 +1,5 @@
 // Stand-in for the interop types of the MODI OCR COM server (Microsoft Office Document Imaging),
-// which PelroLor's ModiTool.cs and VideoChannel.5.xaml.cs use. No OCR engine is rebuilt here:
+// which PelroLor's ModiTool.cs and VideoChannel.ProcessingOptions.cs use. No OCR engine is rebuilt here:
 // a document opens an image file and knows its pixel size, and recognition finds no words.
 // Only the members that PelroLor calls are declared, and only the languages it names.
 using System.Collections;
