@@ -383,9 +383,8 @@ namespace BarcodeTool
             {
                 return fGetBarcodeString(m_hReader, nIndex);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string Error = e.Message;
                 return "";
             }
         }

@@ -17,8 +17,7 @@ namespace BarcodeTool
                 int Count = Barcode.ScanBarcodeFromFile(ImagePath);
                 for (int loop = 0; loop < Count; loop++)
                 {
-                    string Output = Barcode.GetBarcodeString(loop);
-                    Console.WriteLine(Output);
+                    Console.WriteLine(Barcode.GetBarcodeString(loop));
                 }
             }
         }
