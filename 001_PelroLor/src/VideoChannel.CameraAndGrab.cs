@@ -587,7 +587,7 @@ namespace PelroLor
             // mode 0.
             if (videoProperty.Scale <= 1.0)
             {
-                LightDXDLL.AD_ANNOTATE_SetFitMode(hldxPtr, (videoProperty.fitMode == 1) ? 2 : 3);
+                LightDXDLL.AD_ANNOTATE_SetFitMode(hldxPtr, (videoProperty.fitMode == 1) ? (int)WinCanvas.fitModeSetting.RAW_noCut : (int)WinCanvas.fitModeSetting.RAW);
             }
             else
             {
@@ -604,7 +604,7 @@ namespace PelroLor
             // mode 0.
             if (videoProperty.Scale == 1.0)
             {
-                LightDXDLL.AD_ANNOTATE_SetFitMode(hldxPtr, (videoProperty.fitMode == 1) ? 2 : 3);
+                LightDXDLL.AD_ANNOTATE_SetFitMode(hldxPtr, (videoProperty.fitMode == 1) ? (int)WinCanvas.fitModeSetting.RAW_noCut : (int)WinCanvas.fitModeSetting.RAW);
             }
             else
             {

@@ -302,11 +302,11 @@ namespace PelroLor
                     camConfig["SharpStill_Color"] = $"{sharpStill:0}";
                     camConfig["SharpScaleStill_Color"] = $"{sharpScaleStill:0.00}";
                     break;
-                case 1:
+                case Videoenum.ColorMode.Monochrome:
                     camConfig["SharpStill_Gray"] = $"{sharpStill:0}";
                     camConfig["SharpScaleStill_Gray"] = $"{sharpScaleStill:0.00}";
                     break;
-                case 2:
+                case Videoenum.ColorMode.Binary:
                     camConfig["SharpStill_Binary"] = $"{sharpStill:0}";
                     camConfig["SharpScaleStill_Binary"] = $"{sharpScaleStill:0.00}";
                     break;
@@ -323,11 +323,11 @@ namespace PelroLor
             var sharpScaleStillString = "SharpScaleStill_Color";
             switch (mode)
             {
-                case 1:
+                case Videoenum.ColorMode.Monochrome:
                     sharpStillString = "SharpStill_Gray";
                     sharpScaleStillString = "SharpScaleStill_Gray";
                     break;
-                case 2:
+                case Videoenum.ColorMode.Binary:
                     sharpStillString = "SharpStill_Binary";
                     sharpScaleStillString = "SharpScaleStill_Binary";
                     break;

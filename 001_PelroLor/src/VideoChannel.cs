@@ -455,9 +455,9 @@ namespace PelroLor
         videoProperty.pID = String.Format("0{0}", videoProperty.pID);
       if (videoProperty.vID.Length <= 3)
         videoProperty.vID = String.Format("0{0}", videoProperty.vID);
-      // Device type 0 keys the config by the native device-type number in hex. Every other type
+      // NICapUSB keys the config by the native device-type number in hex. Every other type
       // keys it by "vid:pid", so settings are stored per camera model.
-      if ((int)videoProperty.deviceType == 0)
+      if (videoProperty.deviceType == VideoProperty.DeviceType.NICapUSB)
         videoProperty.camType = Convert.ToString(type, 16);
       else
         videoProperty.camType = String.Format("{0}:{1}", videoProperty.vID, videoProperty.pID);
@@ -467,7 +467,7 @@ namespace PelroLor
       //fit mode
       try
       {
-        LightDXDLL.AD_ANNOTATE_SetFitMode(hldxPtr, videoProperty.fitMode == 1 ? 2 : 3);
+        LightDXDLL.AD_ANNOTATE_SetFitMode(hldxPtr, videoProperty.fitMode == 1 ? (int)WinCanvas.fitModeSetting.RAW_noCut : (int)WinCanvas.fitModeSetting.RAW);
       }
       catch (Exception ex)
       {
@@ -625,11 +625,11 @@ namespace PelroLor
             this.radioColor.IsChecked = true;
             break;
 
-          case 1:
+          case Videoenum.ColorMode.Monochrome:
             this.radioGray.IsChecked = true;
             break;
 
-          case 2:
+          case Videoenum.ColorMode.Binary:
             this.radioBinary.IsChecked = true;
             break;
         }
@@ -767,8 +767,8 @@ namespace PelroLor
       if (!hasCam)
         return;
       LightDXDLL.StopPreview(hldxPtr);
-      // Only device type 0 needs the loop command before release.
-      if ((int)videoProperty.deviceType == 0)
+      // Only NICapUSB needs the loop command before release.
+      if (videoProperty.deviceType == VideoProperty.DeviceType.NICapUSB)
       {
         int OK;
         int count = 0;

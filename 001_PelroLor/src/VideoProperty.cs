@@ -60,7 +60,7 @@ namespace PelroLor
         {
             fitMode = 1;
             camIndex = 0;
-            colorMode = 0;
+            colorMode = Videoenum.ColorMode.Color;
             dpiMode = 0;
             grabInterval = 1;
             rotateAngle = 0;
@@ -93,11 +93,11 @@ namespace PelroLor
             get {
                 switch (colorMode)
                 {
-                    case 0:
+                    case Videoenum.ColorMode.Color:
                         return 24;
-                    case 1:
+                    case Videoenum.ColorMode.Monochrome:
                         return 8;
-                    case 2:
+                    case Videoenum.ColorMode.Binary:
                         return 1;
                     default:
                         return 24;

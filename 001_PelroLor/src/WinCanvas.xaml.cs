@@ -55,38 +55,9 @@ namespace PelroLor
         }
 
         /// <summary>
-        /// Holds a fitModeSetting. VideoChannel assigns both the enum and its number (2 or 3), so it
-        /// converts from either.
-        /// </summary>
-        public struct FitModeValue
-        {
-            private readonly fitModeSetting setting;
-
-            private FitModeValue(fitModeSetting setting)
-            {
-                this.setting = setting;
-            }
-
-            public static implicit operator FitModeValue(fitModeSetting setting)
-            {
-                return new FitModeValue(setting);
-            }
-
-            public static implicit operator FitModeValue(int number)
-            {
-                return new FitModeValue((fitModeSetting)number);
-            }
-
-            public static implicit operator fitModeSetting(FitModeValue value)
-            {
-                return value.setting;
-            }
-        }
-
-        /// <summary>
         /// Read by UpdateSize; VideoChannel calls SetScaling (and so UpdateSize) after changing it.
         /// </summary>
-        public FitModeValue fitMode = fitModeSetting.RAW_noCut;
+        public fitModeSetting fitMode = fitModeSetting.RAW_noCut;
 
         #endregion Fit Mode
 
@@ -424,7 +395,7 @@ namespace PelroLor
             {
                 viewScale = whole * scaling;
             }
-            else if ((fitModeSetting)fitMode == fitModeSetting.RAW_noCut)
+            else if (fitMode == fitModeSetting.RAW_noCut)
             {
                 viewScale = whole;
             }
