@@ -562,7 +562,7 @@ namespace PelroLor
             if (App.FuncEnable[1] == false)
             {
                 btnSelectACam.Visibility = Visibility.Collapsed;
-                btnRemoveCam.Visibility = Visibility.Collapsed;
+                btnEditCam.Visibility = Visibility.Collapsed;
             }
         }
         /// <summary>

@@ -746,7 +746,7 @@ namespace PelroLor
                     System.IO.Directory.CreateDirectory(saveFolder);
                 }
                 string savePath = System.IO.Path.Combine(saveFolder, "source.jpg");
-                savePath = System.IO.Path.ChangeExtension(savePath, SaveFormatException);
+                savePath = System.IO.Path.ChangeExtension(savePath, SaveFormatExtension);
                 LightDXDLL.TakePicture(hldxPtr, savePath);
                 // If TakePicture wrote no file, the deskew is abandoned and the button re-enabled.
                 if (!System.IO.File.Exists(savePath))
@@ -766,7 +766,7 @@ namespace PelroLor
                 List<string> deskewList = new List<string>();
                 foreach (System.IO.FileInfo fileInfo in dirInfo.GetFiles())
                 {
-                    string fileName = GetNewFileName(SaveFormatException);
+                    string fileName = GetNewFileName(SaveFormatExtension);
                     fileInfo.MoveTo(fileName);
                     deskewList.Add(fileName);
                 }

@@ -29,7 +29,7 @@ namespace PelroLor
         /// Forwards a key press from the channel window with the state of the Ctrl, Alt and Shift
         /// modifiers.
         /// </summary>
-        public delegate void DelFormKeyDown(VideoChannel channel, Key e, bool ctrl, bool alt, bool shift);
+        public delegate void DelFormKeyDown(VideoChannel channel, Key key, bool ctrl, bool alt, bool shift);
         public delegate void DoOcr(string filename);
         /// <summary>
         /// Reads barcodes from the photo data together with the file it was saved to.

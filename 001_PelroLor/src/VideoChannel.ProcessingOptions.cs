@@ -39,7 +39,7 @@ namespace PelroLor
 
         public string GetNewFileName()
         {
-            return GetNewFileName(SaveFormatException);
+            return GetNewFileName(SaveFormatExtension);
         }
         /// <summary>
         /// The numbering starts after the gallery count, so the first candidate is count + 1.

@@ -293,7 +293,7 @@ namespace PelroLor {
             #region NI DLL
             if (doFingerRemove) {
                 BitmapSource source;
-                fileName += SaveFormatException;
+                fileName += SaveFormatExtension;
                 outName = fileName;
                 // The DLL writes the picture to disk first, because finger removal works on a file
                 // and rewrites it in place.
@@ -369,7 +369,7 @@ namespace PelroLor {
                 // Inversion runs after the watermark, so the watermark is inverted too.
                 if (btnInvert.IsChecked.Value)
                     source = ImageProcess.Invert(source);
-                ImageTool.SaveImage(source, fileName, SaveFormatException, videoProperty.JpgQuality);
+                ImageTool.SaveImage(source, fileName, SaveFormatExtension, videoProperty.JpgQuality);
             }
             else {
                 // This path gets the frame as an IPictureDisp with no temporary file. On failure,
@@ -463,7 +463,7 @@ namespace PelroLor {
                 bitmap.SetResolution((float)this.videoProperty.dpi, (float)this.videoProperty.dpi);
                 // The extension is added only after capture, so the failure path above returns the
                 // name without it.
-                fileName += SaveFormatException;
+                fileName += SaveFormatExtension;
                 outName = fileName;
                 ImageTool.SaveImage(bitmap, fileName, this.saveFormat, videoProperty.Depth, videoProperty.JpgQuality);
                 bitmap.Dispose();
@@ -568,12 +568,12 @@ namespace PelroLor {
         /// button PerspectiveEnter kept it in, only when the user did not cancel and a mode was
         /// saved. PerspectiveLeave runs in every case.
         /// </summary>
-        private void PerspectiveResult(bool value, bool isCancel, Point[] values) {
+        private void PerspectiveResult(bool accepted, bool isCancel, Point[] values) {
             object mode = App.Version < 3 ? btnPerspectiveI.Tag : btnPerspective.Tag;
             if (!isCancel && mode != null)
                 winCanvas.ObjMode = (int)mode;
             PerspectiveLeave();
-            if (value) {
+            if (accepted) {
                 // Points are copied by index, so values must hold no more entries than
                 // pointsPerspective.
                 for (int i = 0; i < values.Length; i++)

@@ -38,7 +38,7 @@ namespace PelroLor {
         /// <summary>
         /// 拍照存檔副檔名
         /// </summary>
-        public string SaveFormatException {
+        public string SaveFormatExtension {
             get {
                 // ImageFormat.ToString() gives the property name, such as "Jpeg", only for the
                 // built-in formats. Any other format falls through to ".jpg", so this getter never
@@ -446,9 +446,9 @@ namespace PelroLor {
             //拍照檔案格式
             string format = "0";
 
-            // This must stay in step with SaveFormatException. ".jpg", and every format that falls
+            // This must stay in step with SaveFormatExtension. ".jpg", and every format that falls
             // back to it, is stored as "0". A Png format becomes ".png", which is stored as "2".
-            switch (SaveFormatException) {
+            switch (SaveFormatExtension) {
                 case ".bmp":
                     format = "1";
                     break;

@@ -35,7 +35,7 @@ namespace PelroLor
         /// accepted; isCancel is true when picking ended because another ObjMode was chosen; values
         /// are the four corners as fractions of the unrotated video, in the order given.
         /// </summary>
-        public delegate void PerspectiveLeave(bool value, bool isCancel, Point[] values);
+        public delegate void PerspectiveLeave(bool accepted, bool isCancel, Point[] values);
 
         public UpdateRoi UpdateMask;
         public PerspectiveLeave LeavePerspective;
@@ -1117,7 +1117,7 @@ namespace PelroLor
         /// <summary>
         /// Hides the pick points and hands them back as fractions of the unrotated video.
         /// </summary>
-        private void EndPerspective(bool value, bool isCancel)
+        private void EndPerspective(bool accepted, bool isCancel)
         {
             Point[] values = new Point[perspective.Length];
             for (int i = 0; i < values.Length; i++)
@@ -1130,7 +1130,7 @@ namespace PelroLor
             perspective = null;
             pickIndex = -1;
 
-            LeavePerspective(value, isCancel, values);
+            LeavePerspective(accepted, isCancel, values);
         }
 
         /// <summary>
