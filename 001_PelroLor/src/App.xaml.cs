@@ -213,7 +213,7 @@ namespace PelroLor {
             if (!File.Exists(iniPath))
                 SaveINI();
 
-            string section, key, value;
+            string section, value;
             foreach (string s in ConfigMain.Keys.ToArray())
             {
                 value = IniTool.Read("MainWindow", s, iniPath);

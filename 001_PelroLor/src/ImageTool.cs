@@ -334,7 +334,7 @@ namespace PelroLor
                     fcbitmap_bmp.EndInit();
                     using (System.IO.FileStream bSaver = new FileStream(filename, FileMode.Create))
                     {
-                        bbeSaver.Frames.Add(BitmapFrame.Create(fcbitmap_bmp as BitmapSource));
+                        bbeSaver.Frames.Add(BitmapFrame.Create(fcbitmap_bmp));
                         bbeSaver.Save(bSaver);
                     }
                     break;
@@ -360,7 +360,7 @@ namespace PelroLor
                     fcbitmap_png.EndInit();
                     using (System.IO.FileStream pSaver = new FileStream(filename, FileMode.Create))
                     {
-                        pbeSaver.Frames.Add(BitmapFrame.Create(fcbitmap_png as System.Windows.Media.Imaging.BitmapSource));
+                        pbeSaver.Frames.Add(BitmapFrame.Create(fcbitmap_png));
                         pbeSaver.Save(pSaver);
                     }
                     break;
@@ -410,7 +410,7 @@ namespace PelroLor
                     fcbitmap_tif.EndInit();
                     using (System.IO.FileStream tSaver = new FileStream(filename, FileMode.Create))
                     {
-                        tbeSaver.Frames.Add(BitmapFrame.Create(fcbitmap_tif as System.Windows.Media.Imaging.BitmapSource));
+                        tbeSaver.Frames.Add(BitmapFrame.Create(fcbitmap_tif));
                         tbeSaver.Save(tSaver);
                     }
                     break;
@@ -528,7 +528,7 @@ namespace PelroLor
                 case 1:
                     // Method 1 passes nonzero downsize, Gaussian, dilate and Canny values; every
                     // other method value uses the default branch with those set to zero.
-                    nRet = nRet = HoughDeskewF(srcName, dstFile, false, 0, 0, 20000, 2, 0, 2, 10, 10, 50, 200, 0, 0, 0, 0);
+                    nRet = HoughDeskewF(srcName, dstFile, false, 0, 0, 20000, 2, 0, 2, 10, 10, 50, 200, 0, 0, 0, 0);
                     break;
                 default:
                     nRet = HoughDeskewF(srcName, dstFile, false, 0, 0, 20000, 0, 0, 0, 10, 10, 0, 0, 0, 0, 0, 0);

@@ -27,7 +27,6 @@ namespace PelroLor {
         /// <param name="color">The color.</param>
         public InkCanvasProperty(System.Windows.Controls.InkCanvasEditingMode value,Color color)
         {
-            _inkMode = System.Windows.Controls.InkCanvasEditingMode.None;
             // Mode 3 halves both height and width when they are set.
             this.itemMode = 3;
             this._drawAttributes = new System.Windows.Ink.DrawingAttributes();

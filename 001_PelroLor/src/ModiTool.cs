@@ -82,7 +82,7 @@ namespace PelroLor
             {
                 try
                 {
-                    Document doc = new MODI.Document();
+                    new MODI.Document();
                 }
                 catch
                 {

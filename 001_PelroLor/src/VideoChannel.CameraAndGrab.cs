@@ -464,7 +464,7 @@ namespace PelroLor
    
         private void InitializedForm()
         {
-            WindowInteropHelper helper = new WindowInteropHelper(this as Window);
+            WindowInteropHelper helper = new WindowInteropHelper(this);
 
             // Get top-left coordinate of border host relative to the window.
             System.Windows.Point pLeftTop = borderHost.TranslatePoint(new System.Windows.Point(), this);
@@ -666,7 +666,7 @@ namespace PelroLor
             {
                 int ui = Convert.ToInt16(btnUI.Tag);
 
-                return (ui == 1) ? true : false;
+                return ui == 1;
             }
         }
 
@@ -989,7 +989,7 @@ namespace PelroLor
         private void btnRecord_Checked(object sender, RoutedEventArgs e)
         {
             btnRecord.IsEnabled = false;
-            btnRecord.Content = btnRecord.Resources["stop"]; ;
+            btnRecord.Content = btnRecord.Resources["stop"];
             btnRecord.ToolTip = this.FindResource("v_tipStop");
 
             winTimer = new WinTimer();

@@ -786,7 +786,7 @@ namespace PelroLor
             {
                 // The port text is only validated. Anything that does not parse as 0..65535 is
                 // reset to 21.
-                var v = Convert.ToUInt16(textFtpPort.Text);
+                Convert.ToUInt16(textFtpPort.Text);
             }
             catch
             {
@@ -796,15 +796,14 @@ namespace PelroLor
 
         private void btnTestFtp_Click(object sender, RoutedEventArgs e)
         {
-            string msg = string.Empty;
+            string msg;
             if (radioFtpHost.IsChecked.Value)
             {
                 msg = FtpTool.CheckConnection(textBoxHost.Text, textFtpAccount.Text, pwBoxFtp.Password);
             }
             else
             {
-                var t = GetFullFtpPath(false);
-                msg = FtpTool.CheckConnection(t, textFtpAccount.Text, pwBoxFtp.Password);
+                msg = FtpTool.CheckConnection(GetFullFtpPath(false), textFtpAccount.Text, pwBoxFtp.Password);
             }
 
             // Only the exact text "Success" is replaced by the localised message. Other results

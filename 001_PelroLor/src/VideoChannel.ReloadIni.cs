@@ -17,11 +17,8 @@ namespace PelroLor
             // deskew from loading.
             try
             {
-                double fovX = 0;
-                double fovY = 0;
-
-                fovX = Convert.ToDouble(App.Read("SetTwain", "FOVX"));
-                fovY = Convert.ToDouble(App.Read("SetTwain", "FOVY"));
+                double fovX = Convert.ToDouble(App.Read("SetTwain", "FOVX"));
+                double fovY = Convert.ToDouble(App.Read("SetTwain", "FOVY"));
 
                 videoProperty.SetFOV(fovX, fovY);
                 LightDXDLL.SetCameraFOV(this.hldxPtr, (float)videoProperty.fov.Width, (float)videoProperty.fov.Height);

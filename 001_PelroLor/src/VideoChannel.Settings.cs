@@ -98,11 +98,11 @@ namespace PelroLor {
                 try {
                     // Convert.ToInt16 throws an OverflowException outside -32768..32767, and that
                     // exception is caught below like a format error.
-                    int thL = Convert.ToInt16(camConfig["ThresholdL".ToString()]);
-                    int thH = Convert.ToInt16(camConfig["ThresholdH".ToString()]);
-                    int shX = Convert.ToInt16(camConfig["ShadowX".ToString()]);
-                    int shY = Convert.ToInt16(camConfig["ShadowY".ToString()]);
-                    float clen = Convert.ToSingle(camConfig["ClenRate".ToString()]);
+                    int thL = Convert.ToInt16(camConfig["ThresholdL"]);
+                    int thH = Convert.ToInt16(camConfig["ThresholdH"]);
+                    int shX = Convert.ToInt16(camConfig["ShadowX"]);
+                    int shY = Convert.ToInt16(camConfig["ShadowY"]);
+                    float clen = Convert.ToSingle(camConfig["ClenRate"]);
 
                     this.sliderThreshold.Value1 = thL;
                     this.sliderThreshold.Value2 = thH;
@@ -127,8 +127,8 @@ namespace PelroLor {
                     // DpiMode comes from the main app config, not from the loaded file.
                     videoProperty.dpiMode = Convert.ToInt16(App.ConfigMain["DpiMode"]);
                     LightDXDLL.AD_SetDPIMode(hldxPtr, this.videoProperty.dpiMode);
-                    this.videoProperty.fov.Width = Convert.ToDouble(camConfig["FOV_X".ToString()]);
-                    this.videoProperty.fov.Height = Convert.ToDouble(camConfig["FOV_Y".ToString()]);
+                    this.videoProperty.fov.Width = Convert.ToDouble(camConfig["FOV_X"]);
+                    this.videoProperty.fov.Height = Convert.ToDouble(camConfig["FOV_Y"]);
                     // A zero width or height leaves the camera's current FOV untouched.
                     if (this.videoProperty.fov.Height != 0 && this.videoProperty.fov.Width != 0) {
                         this.videoProperty.SetFOV(this.videoProperty.fov.Width, this.videoProperty.fov.Height);
@@ -141,8 +141,8 @@ namespace PelroLor {
                 try {
                     // An empty TargetDPI keeps the current dpi, but that dpi is still shown and
                     // sent to the camera.
-                    if (camConfig["TargetDPI".ToString()] != string.Empty)
-                        this.videoProperty.dpi = Convert.ToDouble(camConfig["TargetDPI".ToString()]);
+                    if (camConfig["TargetDPI"] != string.Empty)
+                        this.videoProperty.dpi = Convert.ToDouble(camConfig["TargetDPI"]);
                     this.textDPI.Text = this.videoProperty.dpi.ToString();
                     LightDXDLL.SetTargetDPI(this.hldxPtr, (float)this.videoProperty.dpi);
                 } catch (Exception err) {
@@ -159,7 +159,7 @@ namespace PelroLor {
                     // The keys are PerspectivePoint1..PerspectivePoint4, each holding "x,y". An
                     // entry with fewer than two parts keeps that point's previous value.
                     for (int i = 0; i < 4; i++) {
-                        string[] points = camConfig["PerspectivePoint".ToString() + (i + 1).ToString()].Split(',');
+                        string[] points = camConfig["PerspectivePoint" + (i + 1).ToString()].Split(',');
                         if (points.Length >= 2) {
                             this.videoProperty.pointsPerspective[i].X = Convert.ToDouble(points[0]);
                             this.videoProperty.pointsPerspective[i].Y = Convert.ToDouble(points[1]);
@@ -259,11 +259,10 @@ namespace PelroLor {
         /// callback and ShowBook as its completion callback.
         /// </summary>
         private void btnGrabBook_Click(object sender, System.Windows.RoutedEventArgs e) {
-            string val_path = FolderPath;
             DateTime now = DateTime.Now;
             string nowfmt = "{0:0000}{1:00}{2:00}{3:00}{4:00}{5:00}";
             string val_file = string.Format(nowfmt, now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second);
-            val_path = System.IO.Path.Combine(FolderPath, val_file);
+            string val_path = System.IO.Path.Combine(FolderPath, val_file);
             WinGrabBook win = new WinGrabBook(val_path, GrabBook, ShowBook, this.index);
             win.Height = SystemParameters.PrimaryScreenHeight / 2;
             // Both sides use the screen height, so the window is a square half the screen height
@@ -313,7 +312,7 @@ namespace PelroLor {
                 if (rotate)
                     bmp.Rotation = Rotation.Rotate180;
                 bmp.EndInit();
-                source = (BitmapSource)bmp;
+                source = bmp;
                 // A watermark is drawn only when it is enabled and its text is not empty.
                 if (this.checkWatermark.IsChecked.Value && this.waterMarkProperty.TextContent != string.Empty) {
                     DrawingVisual dv = new DrawingVisual();

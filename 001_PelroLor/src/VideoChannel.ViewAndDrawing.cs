@@ -805,9 +805,7 @@ namespace PelroLor
 
         private void TabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            int index = tabControl.SelectedIndex;
-
-            switch (index)
+            switch (tabControl.SelectedIndex)
             {
                 // Leaving the settings checked when the service tab (index 5) is shown would keep
                 // their panels open, so they are all unchecked here.

@@ -130,8 +130,7 @@ namespace PelroLor
       Dictionary<string, string> cmd = App.ConfigCam[index];
       folder = cmd["ClientImagePath"];
       textBoxFolder.Text = folder;
-      string s = cmd["DeviceType"];
-      switch (s)
+      switch (cmd["DeviceType"])
       {
         default:
           videoProperty.deviceType = VideoProperty.DeviceType.DirectShow;
@@ -161,7 +160,7 @@ namespace PelroLor
       try
       {
         int ver = Convert.ToInt16(cmd["MergingVertical"]);
-        radioVer.IsChecked = Convert.ToInt16(ver) != 0;
+        radioVer.IsChecked = ver != 0;
       }
       catch (Exception ex)
       {
@@ -227,8 +226,7 @@ namespace PelroLor
 
       try
       {
-        int pipes = Convert.ToInt16(cmd["Pipes"]);
-        videoProperty.pipes = pipes;
+        videoProperty.pipes = Convert.ToInt16(cmd["Pipes"]);
       }
       catch (Exception ex)
       {
@@ -619,7 +617,7 @@ namespace PelroLor
         this.LoadColorParameter(videoProperty.colorMode);
 
         // Mode 1 is gray, mode 2 is binary, and any other value, including 0, selects colour.
-        switch (Convert.ToInt16(mode))
+        switch (mode)
         {
           default:
             this.radioColor.IsChecked = true;
@@ -642,8 +640,7 @@ namespace PelroLor
       //jpg quality
       try
       {
-        int quality = Convert.ToInt16(this.camConfig["JpgQuality"]);
-        videoProperty.JpgQuality = quality;
+        videoProperty.JpgQuality = Convert.ToInt16(this.camConfig["JpgQuality"]);
         sliderJpgQ.Value = videoProperty.JpgQuality;
       }
       catch (Exception ex)
@@ -796,7 +793,7 @@ namespace PelroLor
         return;
       try
       {
-        int nResult = 0;
+        int nResult;
         // The sequence is command 4, then query 10, then command 0 only when the query returns
         // non-zero. The query result alone decides hasCam for this device type.
         LightDXDLL.AD_VideoLoopCommand(hldxPtr, 4, 0);

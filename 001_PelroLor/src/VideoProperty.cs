@@ -78,9 +78,9 @@ namespace PelroLor
             dpi = 96;
             lightDX_DebugMode = 0;
             deviceName = string.Empty;
-            camType = ((int)0).ToString();
-            vID = ((int)0).ToString();
-            pID = ((int)0).ToString();
+            camType = "0";
+            vID = "0";
+            pID = "0";
             resIndex = 0;
         }
 
@@ -199,8 +199,7 @@ namespace PelroLor
         /// </summary>
         public Rect GetSrc()
         {
-            Rect rcRnd =  new Rect();
-            rcRnd = RcSrc;
+            Rect rcRnd = RcSrc;
             switch ((int)rotateAngle)
             {
                 case 90:
@@ -230,8 +229,7 @@ namespace PelroLor
         /// </summary>
         public Rect GetSrc(Rect inRect)
         {
-            Rect rcRnd = new Rect();
-            rcRnd = inRect;
+            Rect rcRnd = inRect;
             switch ((int)rotateAngle)
             {
                 case 90:

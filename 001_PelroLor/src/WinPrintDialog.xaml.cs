@@ -127,7 +127,7 @@ namespace PelroLor
             foreach (PaperSize item in printDoc.PrinterSettings.PaperSizes)
             {
                 var cbi = new ComboBoxItem();
-                cbi.Content = new String(item.PaperName.ToCharArray());
+                cbi.Content = item.PaperName;
                 cbi.Tag = item;
                 comboPaper.Items.Add(cbi);
                 // A4 is preselected when the printer offers it; if not, the first paper is.

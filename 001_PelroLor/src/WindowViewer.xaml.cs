@@ -411,7 +411,7 @@ namespace PelroLor
         {
             if (multi_page)
             {
-                int index = 0;
+                int index;
                 // A duplicate path is not added twice; its existing index is reused.
                 if (photoList.Contains(filename))
                 {
