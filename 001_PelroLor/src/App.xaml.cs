@@ -255,8 +255,8 @@ namespace PelroLor {
         {
             if (!Directory.Exists(iniPath))
                 Directory.CreateDirectory(Path.GetDirectoryName(iniPath));
-            foreach (string var in ConfigMain.Keys.ToArray())
-                IniTool.Write("MainWindow", var, ConfigMain[var], iniPath);
+            foreach (string key in ConfigMain.Keys.ToArray())
+                IniTool.Write("MainWindow", key, ConfigMain[key], iniPath);
             if(ConfigCam == null)
             return;
             for (int i = 0; i < ConfigCam.Count; i++)

@@ -82,13 +82,13 @@ namespace PelroLor {
             string value;
             // The keys are copied first because assigning into the dictionary while enumerating
             // its Keys would throw.
-            foreach (string s in outDictionary.Keys.ToArray())
+            foreach (string key in outDictionary.Keys.ToArray())
             {
-                value = Read(section, s, path);
+                value = Read(section, key, path);
                 // An empty value cannot be told apart from a missing key, so the file can never
                 // set an entry to empty.
                 if (value != string.Empty)
-                    outDictionary[s] = value;
+                    outDictionary[key] = value;
             }
         }
 
@@ -131,11 +131,11 @@ namespace PelroLor {
         /// <returns></returns>
         public static string Read(string Section, string Key, string iniFilePath)
         {
-            StringBuilder temp = new StringBuilder(255);
+            StringBuilder buffer = new StringBuilder(255);
             // The buffer is 255 chars, so longer values come back truncated. Both a missing key
             // and an empty value give string.Empty.
-            GetPrivateProfileString(Section, Key, string.Empty, temp, 255, iniFilePath);
-            return temp.ToString();
+            GetPrivateProfileString(Section, Key, string.Empty, buffer, 255, iniFilePath);
+            return buffer.ToString();
         }
         #endregion
         #endregion

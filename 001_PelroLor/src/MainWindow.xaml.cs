@@ -143,8 +143,8 @@ namespace PelroLor
                     if (Convert.ToInt16(App.ConfigMain["NumOfDevice"]) <= 0)
                     {
                         string[] allCamera = GetAllCameras();
-                        string text = FindResource("c_btnOK") as String;
-                        WinSelectCam select = new WinSelectCam(allCamera, text);
+                        string buttonText = FindResource("c_btnOK") as String;
+                        WinSelectCam select = new WinSelectCam(allCamera, buttonText);
                         select.ShowInTaskbar = true;
                         if (select.ShowDialog() == false) 
                         {
@@ -293,10 +293,10 @@ namespace PelroLor
             {
                 try
                 {
-                    byte i = Convert.ToByte(App.ConfigMain["LayoutMode"]);
-                    if (i < 3)
+                    byte savedLayout = Convert.ToByte(App.ConfigMain["LayoutMode"]);
+                    if (savedLayout < 3)
                     {
-                        layoutMode = i;
+                        layoutMode = savedLayout;
                     }
                 }
                 catch (Exception ex)
@@ -428,14 +428,14 @@ namespace PelroLor
         /// </summary>
         private string[] GetAllCameras()
         {
-            IntPtr st = LightDXDLL.InitLightDX();
-            LightDXDLL.AD_SetupParentWindow(st, winHost.Handle);
-            LightDXDLL.AD_SelectNICapSrc(st, 6716, 256, 0);
+            IntPtr hldxPtr = LightDXDLL.InitLightDX();
+            LightDXDLL.AD_SetupParentWindow(hldxPtr, winHost.Handle);
+            LightDXDLL.AD_SelectNICapSrc(hldxPtr, 6716, 256, 0);
             StringBuilder sb = new StringBuilder(2048);
-            int camNumber;
-            LightDXDLL.ListAllCamerasByOrderW(st, sb, out camNumber);
-            // Only the first camNumber characters of the buffer are the list.
-            string allCamera = sb.ToString(0, camNumber);
+            int listLength;
+            LightDXDLL.ListAllCamerasByOrderW(hldxPtr, sb, out listLength);
+            // Only the first listLength characters of the buffer are the list.
+            string allCamera = sb.ToString(0, listLength);
             string usbName = App.ConfigMain["NICapUsbName"];
             List<string> list = new List<string>();
             bool hasUsb = false;
@@ -459,9 +459,9 @@ namespace PelroLor
         {
             string[] allCamera = GetAllCameras();
 
-            string text = FindResource("c_textNew") as String;
+            string buttonText = FindResource("c_textNew") as String;
 
-            WinSelectCam select = new WinSelectCam(allCamera, text);
+            WinSelectCam select = new WinSelectCam(allCamera, buttonText);
 
             if (select.ShowDialog() == false) return;
 
@@ -491,10 +491,10 @@ namespace PelroLor
                 radioCams[i].radioButton.Content = name;
             }
 
-            string text = string.Format("{0}\n\n{1}",
+            string message = string.Format("{0}\n\n{1}",
                             FindResource("m_msgEditCam") as String, FindResource("m_msgRestart") as String);
 
-            if (System.Windows.MessageBox.Show(text, "", MessageBoxButton.OKCancel) == MessageBoxResult.OK)
+            if (System.Windows.MessageBox.Show(message, "", MessageBoxButton.OKCancel) == MessageBoxResult.OK)
             {
                 SaveIni();
                 App.SaveINI();
@@ -1402,14 +1402,14 @@ namespace PelroLor
                 Grid.SetColumnSpan(radioCams[camIndex].videoChannel.btnGrabII, 2);
                 Grid.SetColumnSpan(radioCams[camIndex].videoChannel.btnRecordII, 2);
                 StackPanel panel = radioCams[camIndex].videoChannel.panelGeneral;
-                Menu temp1 = radioCams[camIndex].videoChannel.menuThick;
-                Grid temp2 = radioCams[camIndex].videoChannel.panelColor2;
+                Menu menuThick = radioCams[camIndex].videoChannel.menuThick;
+                Grid panelColor2 = radioCams[camIndex].videoChannel.panelColor2;
                 // Moves the thickness menu and second color grid to positions 5 and 6 of the
                 // general panel; the panel must already hold at least five other children.
-                panel.Children.Remove(temp1);
-                panel.Children.Remove(temp2);
-                panel.Children.Insert(5, temp1);
-                panel.Children.Insert(6, temp2);
+                panel.Children.Remove(menuThick);
+                panel.Children.Remove(panelColor2);
+                panel.Children.Insert(5, menuThick);
+                panel.Children.Insert(6, panelColor2);
             }
         }
 
@@ -1549,8 +1549,8 @@ namespace PelroLor
             if (radioCams.Count <= 1)
             {
                 string[] allCamera = GetAllCameras();
-                string text = FindResource("c_textFinish") as String;
-                WinSelectCam select = new WinSelectCam(allCamera, text);
+                string buttonText = FindResource("c_textFinish") as String;
+                WinSelectCam select = new WinSelectCam(allCamera, buttonText);
 
                 if (select.ShowDialog() == false)
                 {
@@ -1633,9 +1633,9 @@ namespace PelroLor
             }
             else
             {
-                int i = RadioCams.currentIndex + 1;
-                if (i >= radioCams.Count) i = 0;
-                radioCams[i].radioButton.IsChecked = true;
+                int nextIndex = RadioCams.currentIndex + 1;
+                if (nextIndex >= radioCams.Count) nextIndex = 0;
+                radioCams[nextIndex].radioButton.IsChecked = true;
             }
         }
         /// <summary>
@@ -1768,20 +1768,20 @@ namespace PelroLor
                 Process process = new Process();
                 process.StartInfo = startInfoBarR;
                 process.Start();
-                String filter = process.StandardOutput.ReadLine();
+                String barcode = process.StandardOutput.ReadLine();
                 // Output is read before waiting so the tool cannot block on a full output pipe.
                 process.WaitForExit();
                 process.Dispose();
-                if (filter == null || filter == string.Empty) return;
-                string fname = Path.GetDirectoryName(filename);
+                if (barcode == null || barcode == string.Empty) return;
+                string folder = Path.GetDirectoryName(filename);
                 string ext = Path.GetExtension(filename);                
-                string toName = string.Format(@"{0}\{1}{2}", fname, filter, ext);
-                bool isFileName = filter.IndexOfAny(Path.GetInvalidFileNameChars()) < 0;
+                string toName = string.Format(@"{0}\{1}{2}", folder, barcode, ext);
+                bool isFileName = barcode.IndexOfAny(Path.GetInvalidFileNameChars()) < 0;
                 if (isFileName && File.Exists(toName) == false)
                 { 
                     PhotoRename(data, toName);
                 }
-                winViewer.imgHosts[ImageHost.selected].enableBarPanel(filter);               
+                winViewer.imgHosts[ImageHost.selected].enableBarPanel(barcode);               
             }
             catch (Exception ex)
             {
@@ -1905,7 +1905,7 @@ namespace PelroLor
             string filename = radioCams[RadioCams.currentIndex].videoChannel.GetNewFileName(ext);
             #region save
             BitmapEncoder encoder;
-            using (FileStream stream5 = new FileStream(filename, FileMode.Create))
+            using (FileStream stream = new FileStream(filename, FileMode.Create))
             {
                 switch (ext)
                 {
@@ -1933,13 +1933,13 @@ namespace PelroLor
                         newFormatedBitmapSource.DestinationFormat = PixelFormats.Bgr24;
                         newFormatedBitmapSource.EndInit();
                         encoder.Frames.Add(BitmapFrame.Create(newFormatedBitmapSource));
-                        encoder.Save(stream5);
+                        encoder.Save(stream);
                         radioCams[RadioCams.currentIndex].videoChannel.AddPhotoData(filename);
                         radioCams[RadioCams.currentIndex].videoChannel.scroll3.ScrollToRightEnd();
                         return filename;
                 }
                 encoder.Frames.Add((BitmapFrame)bs);
-                encoder.Save(stream5);
+                encoder.Save(stream);
             }
             radioCams[RadioCams.currentIndex].videoChannel.AddPhotoData(filename);
             radioCams[RadioCams.currentIndex].videoChannel.scroll3.ScrollToRightEnd();

@@ -170,17 +170,17 @@ namespace PelroLor
 
             foreach (string language in langs)
             {
-                string[] temp = language.Split('_');
+                string[] parts = language.Split('_');
                 // Drops the prefix and joins the remaining parts with a hyphen, so a three-part
                 // name yields "PART1-PART2"; a two-part name yields just its second part.
-                string tempText = (temp.Length > 2) ? string.Format("{0}-{1}", temp[1], temp[2]) : temp[1];
-                var sb = new StringBuilder(tempText.Length);
+                string name = (parts.Length > 2) ? string.Format("{0}-{1}", parts[1], parts[2]) : parts[1];
+                var sb = new StringBuilder(name.Length);
                 // Keeps the first character as it is and lowercases the rest, so "ENGLISH" becomes
                 // "English".
-                sb.Append(tempText[0]);
-                for (int i = 1; i < tempText.Length; i++)
+                sb.Append(name[0]);
+                for (int i = 1; i < name.Length; i++)
                 {
-                    sb.Append(char.ToLower(tempText[i]));
+                    sb.Append(char.ToLower(name[i]));
                 }
                 ListBoxItem cbi = new ListBoxItem();
                 cbi.Content = sb.ToString();
@@ -234,26 +234,26 @@ namespace PelroLor
             for (int indexHeight = 0; indexHeight < height; indexHeight++)
             {
                 bool haveWord = false;
-                int tempIndex = 0;
+                int wordIndex = 0;
                 for (int indexWidth = 0; indexWidth < width; indexWidth++)
                 {
                     if (verify[indexWidth, indexHeight] > 0)
                     {
-                        tempIndex = verify[indexWidth, indexHeight] - 1;
+                        wordIndex = verify[indexWidth, indexHeight] - 1;
                         // A word is given to the line where its first pixel is met and is never
                         // assigned again.
-                        if (!inList[tempIndex])
+                        if (!inList[wordIndex])
                         {
                             // a gap wider than the average text height ends the current line
                             if (spaceCount!=0 && countAverageTextHeight != 0 && spaceCount > averageTextHeight / countAverageTextHeight
-                                && textRect[tempIndex].Height + spaceCount > 2* averageTextHeight / countAverageTextHeight )
+                                && textRect[wordIndex].Height + spaceCount > 2* averageTextHeight / countAverageTextHeight )
                             {
                                 haveWord = false;
                                 break;
                             }
-                            inList[tempIndex] = true;
-                            lineIndex[tempIndex] = lineCount;
-                            averageTextHeight += textRect[tempIndex].Height;
+                            inList[wordIndex] = true;
+                            lineIndex[wordIndex] = lineCount;
+                            averageTextHeight += textRect[wordIndex].Height;
                             countAverageTextHeight++;
                         }
                         haveWord = true;
@@ -294,7 +294,7 @@ namespace PelroLor
             Rect[] lineRect = new Rect[result.numOfLine];
             string[] lineContent = new string[result.numOfLine];
             List<int>[] lines = new List<int>[result.numOfLine];
-            List<string>[] tempText = new List<string>[result.numOfLine];
+            List<string>[] lineWords = new List<string>[result.numOfLine];
             Point[] sPoints = new Point[result.numOfLine];
             Point[] ePoints = new Point[result.numOfLine];
             for (int index = 0; index < result.numOfLine; index++)
@@ -302,7 +302,7 @@ namespace PelroLor
                 sPoints[index] = new Point(width, height);
                 ePoints[index] = new Point();
                 lines[index] = new List<int>();
-                tempText[index] = new List<string>();
+                lineWords[index] = new List<string>();
             }
             for (int index = 0; index < numOfText; index++)
             {
@@ -313,7 +313,7 @@ namespace PelroLor
                     string text = wordText[index];
                     if (lines[nowLine].Count == 0)
                     {
-                        tempText[nowLine].Add(text);
+                        lineWords[nowLine].Add(text);
                         lines[nowLine].Add(index);
                     }
                     else
@@ -331,7 +331,7 @@ namespace PelroLor
                             }
                         }
                         // Text and index lists are changed together so they stay aligned.
-                        tempText[nowLine].Insert(addIndex, text);
+                        lineWords[nowLine].Insert(addIndex, text);
                         lines[nowLine].Insert(addIndex, index);
                     }
                     if (textRect[index].X < sPoints[nowLine].X)
@@ -355,17 +355,17 @@ namespace PelroLor
             for (int i = 0; i < result.numOfLine; i++)
             {
                 StringBuilder sb = new StringBuilder();
-                for (int index = 0; index < tempText[i].Count; index++)
+                for (int index = 0; index < lineWords[i].Count; index++)
                 {
                     // A space goes before every word but the first only when its first
                     // character does not encode to two bytes in BIG5, so Chinese characters run
                     // on without gaps.
                     if (index > 0 &&
-                        Encoding.GetEncoding("BIG5").GetBytes(tempText[i][index].Substring(0, 1)).Length != 2)
+                        Encoding.GetEncoding("BIG5").GetBytes(lineWords[i][index].Substring(0, 1)).Length != 2)
                     {
                         sb.Append(" ");
                     }
-                    sb.Append(tempText[i][index]);
+                    sb.Append(lineWords[i][index]);
                 }
                 lineContent[i] = sb.ToString();
                 // Each rectangle spans from the smallest top-left to the largest bottom-right of
@@ -374,13 +374,13 @@ namespace PelroLor
             }
             result.lineContent = lineContent;
             result.lineRect = lineRect;
-            double tempvar = 0;
+            double totalHeight = 0;
             foreach (Int32Rect region in textRect)
             {
-                tempvar += region.Height;
+                totalHeight += region.Height;
             }
             // The average is taken over all words, including those not placed on any line.
-            result.avergeTextHeight = (numOfText != 0) ? tempvar / numOfText : 0;
+            result.avergeTextHeight = (numOfText != 0) ? totalHeight / numOfText : 0;
             result.textRect = textRect;
             return result;
         }

@@ -14,7 +14,7 @@ namespace PelroLor
         /// <summary>
         /// Centimetres per inch, used to turn paper sizes in cm into pixel counts at a given dpi.
         /// </summary>
-        const double inch = 2.54;
+        const double cmPerInch = 2.54;
 
         public static Dictionary<string, Size> paperType;
         static string printRange;
@@ -45,7 +45,7 @@ namespace PelroLor
         /// </summary>
         public static double GetResolutionFromCm(double cm, double dpi)
         {
-            return cm * dpi / inch;
+            return cm * dpi / cmPerInch;
         }
 
         /// <summary>

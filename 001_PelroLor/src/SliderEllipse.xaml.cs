@@ -208,12 +208,12 @@ namespace PelroLor
             try
             {
                 // Text that doesn't parse resets the value to MinValue.
-                double a = Convert.ToDouble((sender as TextBox).Text);
-                if (a > MaxValue)
-                    a = MaxValue;
-                else if (a < MinValue)
-                    a = MinValue;
-                Value = a;
+                double typedValue = Convert.ToDouble((sender as TextBox).Text);
+                if (typedValue > MaxValue)
+                    typedValue = MaxValue;
+                else if (typedValue < MinValue)
+                    typedValue = MinValue;
+                Value = typedValue;
             }
             catch
             {

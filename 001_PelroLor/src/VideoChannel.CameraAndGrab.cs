@@ -827,8 +827,8 @@ namespace PelroLor
                 while (grabQty < qty)
                 {
                     WinSnapshot ws = new WinSnapshot();
-                    bool check = (bool)ws.ShowDialog();
-                    if (check)
+                    bool confirmed = (bool)ws.ShowDialog();
+                    if (confirmed)
                     {
                         imagesDisp[grabQty] = TakePicture();
                         grabQty++;

@@ -43,56 +43,56 @@ namespace PelroLor
         }
         /// <summary>
         /// The numbering starts after the gallery count, so the first candidate is count + 1.
-        /// Without a gallery v starts at 1 and the first candidate is always number 2. For example,
+        /// Without a gallery, number starts at 1 and the first candidate is always number 2. For example,
         /// with prefix "Doc", three padded digits and four photos, it tries Doc005 first, then
         /// Doc006 if that file exists.
         /// </summary>
         public string GetNewFileName(string formatExt)
         {
             Directory.CreateDirectory(FolderPath);
-            var rt = Path.Combine(FolderPath, textBoxFile.Text);
+            var basePath = Path.Combine(FolderPath, textBoxFile.Text);
 
-            string tt;
-            var v = enableGallery ? listPhotoData.Count : 1;
+            string candidate;
+            var number = enableGallery ? listPhotoData.Count : 1;
             // The Tag of the selected item is the largest number that still fits the padded width.
             // A Tag of 0 means no limit.
-            var t = Convert.ToInt32(((TextBlock)comboFileNameFigure.SelectedItem).Tag);
-            var f = comboFileNameFigure.SelectedIndex;
+            var limit = Convert.ToInt32(((TextBlock)comboFileNameFigure.SelectedItem).Tag);
+            var figureIndex = comboFileNameFigure.SelectedIndex;
 
             // The loop ends only when a candidate does not exist on disk, so existing files are
             // skipped and never overwritten here.
             do
             {
-                v++;
+                number++;
                 // Once the counter passes that limit, names fall back to unpadded digits. For
                 // example, with a limit of 999, number 1000 gives Doc1000 rather than a wider
                 // padded name. The fallback holds for the rest of the loop.
-                if (t != 0 && v > t) f = 0;
+                if (limit != 0 && number > limit) figureIndex = 0;
 
-                switch (f)
+                switch (figureIndex)
                 {
                     default:
-                        tt = $"{rt}{v}{formatExt}";
+                        candidate = $"{basePath}{number}{formatExt}";
                         break;
                     case 1:
-                        tt = $"{rt}{v:00}{formatExt}";
+                        candidate = $"{basePath}{number:00}{formatExt}";
                         break;
                     case 2:
-                        tt = $"{rt}{v:000}{formatExt}";
+                        candidate = $"{basePath}{number:000}{formatExt}";
                         break;
                     case 3:
-                        tt = $"{rt}{v:0000}{formatExt}";
+                        candidate = $"{basePath}{number:0000}{formatExt}";
                         break;
                     case 4:
-                        tt = $"{rt}{v:00000}{formatExt}";
+                        candidate = $"{basePath}{number:00000}{formatExt}";
                         break;
                     case 5:
-                        tt = $"{rt}{v:000000}{formatExt}";
+                        candidate = $"{basePath}{number:000000}{formatExt}";
                         break;
                 }
 
-            } while (File.Exists(tt));
-            return tt;
+            } while (File.Exists(candidate));
+            return candidate;
         }
 
 
@@ -196,8 +196,8 @@ namespace PelroLor
             textDPI.Text = videoProperty.dpi.ToString();
             LightDXDLL.SetTargetDPI(hldxPtr, (float)videoProperty.dpi);
 
-            var t = videoProperty.GetResolution();
-            textResolution.Text = $"{t.Width:0} ╳ {t.Height:0}";
+            var resolution = videoProperty.GetResolution();
+            textResolution.Text = $"{resolution.Width:0} ╳ {resolution.Height:0}";
 
             LightDXDLL.SetVideoColorMode(hldxPtr, videoProperty.colorMode);
             // Sharpening values are per colour mode, so they are reloaded for the mode this source
@@ -258,9 +258,9 @@ namespace PelroLor
                 LightDXDLL.SetCameraFOV(hldxPtr, (float)videoProperty.fov.Width, (float)videoProperty.fov.Height);
                 LightDXDLL.SetTargetDPI(hldxPtr, (float)videoProperty.dpi);
 
-                var t = videoProperty.GetResolution();
+                var resolution = videoProperty.GetResolution();
                 textDPI.Text = videoProperty.dpi.ToString();
-                textResolution.Text = $"{t.Width:0} ╳ {t.Height:0}";
+                textResolution.Text = $"{resolution.Width:0} ╳ {resolution.Height:0}";
             }
         }
 
@@ -273,9 +273,9 @@ namespace PelroLor
                 LightDXDLL.SetCameraFOV(hldxPtr, (float)videoProperty.fov.Width, (float)videoProperty.fov.Height);
                 LightDXDLL.SetTargetDPI(hldxPtr, (float)videoProperty.dpi);
 
-                var t = videoProperty.GetResolution();
+                var resolution = videoProperty.GetResolution();
                 textDPI.Text = videoProperty.dpi.ToString();
-                textResolution.Text = $"{t.Width:0} ╳ {t.Height:0}";
+                textResolution.Text = $"{resolution.Width:0} ╳ {resolution.Height:0}";
             }
         }
 
@@ -470,9 +470,9 @@ namespace PelroLor
         {
             get
             {
-                var t = checkWatermark.IsChecked.Value && waterMarkProperty.TextContent != string.Empty;
-                t = t || btnInvert.IsChecked.Value;
-                return t;
+                var hasProcessing = checkWatermark.IsChecked.Value && waterMarkProperty.TextContent != string.Empty;
+                hasProcessing = hasProcessing || btnInvert.IsChecked.Value;
+                return hasProcessing;
             }
         }
 
@@ -582,8 +582,8 @@ namespace PelroLor
 
         private void comboOcrLang_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var t = comboOcrLang.SelectedItem as ListBoxItem;
-            var tag = t.Tag.ToString();
+            var item = comboOcrLang.SelectedItem as ListBoxItem;
+            var tag = item.Tag.ToString();
             // The item Tag must equal an enum name. If nothing matches, the OCR language stays
             // unchanged.
             foreach (MiLANGUAGES lang in Enum.GetValues(typeof(MiLANGUAGES)))
@@ -770,9 +770,9 @@ namespace PelroLor
             {
                 // Non-numeric text or values above 65535 throw and reset the field to 0. Values
                 // from 256 to 65535 are clamped to 255.
-                var v = Convert.ToUInt16((sender as TextBox).Text);
-                if (v > 255) (sender as TextBox).Text = "255";
-                if (v < 0) (sender as TextBox).Text = "0";
+                var number = Convert.ToUInt16((sender as TextBox).Text);
+                if (number > 255) (sender as TextBox).Text = "255";
+                if (number < 0) (sender as TextBox).Text = "0";
             }
             catch
             {

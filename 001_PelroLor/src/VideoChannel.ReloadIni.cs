@@ -37,17 +37,17 @@ namespace PelroLor
                 // rectangle as it stands after this call.
                 UpdateSrcRect();
 
-                double dTop = InkCanvas.GetLeft(winCanvas.rectangle);
-                double dLeft = InkCanvas.GetTop(winCanvas.rectangle);
+                double left = InkCanvas.GetLeft(winCanvas.rectangle);
+                double top = InkCanvas.GetTop(winCanvas.rectangle);
 
                 double dWidth = winCanvas.rectangle.Width;
                 double dHeight = winCanvas.rectangle.Height;
 
                 // Width and height trade places, and the left edge is measured from the right of
-                // the source. For example, with a source width of 640, a value of 100 in dLeft and
-                // a height of 200, the new left is 340.
-                InkCanvas.SetLeft(winCanvas.rectangle, videoProperty.VideoSrc.Width - dLeft - dHeight);
-                InkCanvas.SetTop(winCanvas.rectangle, dTop);
+                // the source. For example, with a source width of 640, a top of 100 and a height
+                // of 200, the new left is 340.
+                InkCanvas.SetLeft(winCanvas.rectangle, videoProperty.VideoSrc.Width - top - dHeight);
+                InkCanvas.SetTop(winCanvas.rectangle, left);
 
                 winCanvas.rectangle.Width = dHeight;
                 winCanvas.rectangle.Height = dWidth;

@@ -373,12 +373,12 @@ namespace PelroLor {
             else {
                 // This path gets the frame as an IPictureDisp with no temporary file. On failure,
                 // outName is the name without an extension.
-                stdole.IPictureDisp tt = LightDXDLL.TakePictureDisp(hldxPtr);
-                if (tt == null) {
+                stdole.IPictureDisp picture = LightDXDLL.TakePictureDisp(hldxPtr);
+                if (picture == null) {
                     outName = fileName;
                     return false;
                 }
-                System.Drawing.Bitmap bitmap = (System.Drawing.Bitmap)AxHostConverter.PictureDispToImage(tt);
+                System.Drawing.Bitmap bitmap = (System.Drawing.Bitmap)AxHostConverter.PictureDispToImage(picture);
                 if (rotate)
                     bitmap.RotateFlip(System.Drawing.RotateFlipType.Rotate180FlipNone);
 

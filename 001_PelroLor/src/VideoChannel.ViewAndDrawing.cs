@@ -459,7 +459,7 @@ namespace PelroLor
         {
             if (!hasCam) return;
 
-            double sx, sy;
+            double heightScale, widthScale;
 
             if (videoProperty.rotateAngle == 0 ||
                  videoProperty.rotateAngle == 180)
@@ -469,16 +469,16 @@ namespace PelroLor
                 // or 270 degrees swaps the source sides. For example, a 1920x1080 source in an
                 // 800x600 host at 0 degrees gives 1080/600 = 1.8 and 1920/800 = 2.4, so the scale
                 // is 2.4. A host side with zero size counts as 1.
-                sx = borderHost.ActualHeight > 0 ? videoProperty.VideoSrc.Height / borderHost.ActualHeight : 1;
-                sy = borderHost.ActualWidth > 0 ? videoProperty.VideoSrc.Width / borderHost.ActualWidth : 1;
+                heightScale = borderHost.ActualHeight > 0 ? videoProperty.VideoSrc.Height / borderHost.ActualHeight : 1;
+                widthScale = borderHost.ActualWidth > 0 ? videoProperty.VideoSrc.Width / borderHost.ActualWidth : 1;
             }
             else
             {
-                sx = borderHost.ActualHeight > 0 ? videoProperty.VideoSrc.Width / borderHost.ActualHeight : 1;
-                sy = borderHost.ActualWidth > 0 ? videoProperty.VideoSrc.Height / borderHost.ActualWidth : 1;
+                heightScale = borderHost.ActualHeight > 0 ? videoProperty.VideoSrc.Width / borderHost.ActualHeight : 1;
+                widthScale = borderHost.ActualWidth > 0 ? videoProperty.VideoSrc.Height / borderHost.ActualWidth : 1;
             }
 
-            videoProperty.Scale = sx > sy ? sx : sy;
+            videoProperty.Scale = heightScale > widthScale ? heightScale : widthScale;
 
             // The ROI is reset to the whole frame and any pan is cleared, so the new scale applies
             // to the full, unshifted image.
@@ -952,12 +952,12 @@ namespace PelroLor
 
                 // The swatch keeps the opaque colour, and the canvas gets the same RGB with the
                 // alpha from the checkbox.
-                int temp = (bool)checkFrame.IsChecked ? 255 : 0;
+                int alpha = (bool)checkFrame.IsChecked ? 255 : 0;
 
                 brush1.Color = System.Windows.Media.Color.FromRgb(
                     colorDialog.Color.R, colorDialog.Color.G, colorDialog.Color.B);
                 winCanvas.BrushColor1 = System.Windows.Media.Color.FromArgb(
-                    (byte)temp, brush1.Color.R, brush1.Color.G, brush1.Color.B);
+                    (byte)alpha, brush1.Color.R, brush1.Color.G, brush1.Color.B);
             }
         }
 
@@ -967,12 +967,12 @@ namespace PelroLor
             {
                 checkFill.IsChecked = true;
 
-                int temp = (bool)checkFill.IsChecked ? 255 : 0;
+                int alpha = (bool)checkFill.IsChecked ? 255 : 0;
 
                 brush2.Color = System.Windows.Media.Color.FromRgb(
                     colorDialog.Color.R, colorDialog.Color.G, colorDialog.Color.B);
                 winCanvas.BrushColor2 = System.Windows.Media.Color.FromArgb(
-                    (byte)temp, brush2.Color.R, brush2.Color.G, brush2.Color.B);
+                    (byte)alpha, brush2.Color.R, brush2.Color.G, brush2.Color.B);
             }
         }
 

@@ -63,11 +63,11 @@ namespace PelroLor
             }
         }
 
-        private StackPanel NewItem(string value, string[] array, int select, string deviceName)
+        private StackPanel NewItem(string value, string[] deviceNames, int select, string deviceName)
         {
             StackPanel panel = new StackPanel();
             TextBox textBox = new TextBox();
-            ComboBox comboBox = NewComboBox(array, select, deviceName);
+            ComboBox comboBox = NewComboBox(deviceNames, select, deviceName);
 
             textBox.Width = 80;
             textBox.VerticalAlignment = VerticalAlignment.Center;
@@ -84,15 +84,15 @@ namespace PelroLor
 
         /// <summary>
         /// Only non-empty device names are listed and counted, so select is an index among the
-        /// listed names, not into the array.
+        /// listed names, not into deviceNames.
         /// </summary>
-        private ComboBox NewComboBox(string[] array, int select, string deviceName)
+        private ComboBox NewComboBox(string[] deviceNames, int select, string deviceName)
         {
             ComboBox comboBox = new ComboBox();
             comboBox.Width = 120;
 
             int count = 0;
-            foreach (string name in array)
+            foreach (string name in deviceNames)
             {
                 if (name != string.Empty)
                 {

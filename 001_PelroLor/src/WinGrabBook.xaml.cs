@@ -114,12 +114,12 @@ namespace PelroLor
 
             // In sequential even mode the remaining count is the number of odd files minus the
             // number of even files. For example, 5 odd and 2 even files give 5*2 - 7 = 3.
-            int _imgCount = 0;
+            int oddCount = 0;
             foreach (ListBoxItem item in this.listImg.Items)
             {
-                if (((FileInfo)item.Tag).index % 2 != 0) { _imgCount++; }
+                if (((FileInfo)item.Tag).index % 2 != 0) { oddCount++; }
             }
-            numOfPage = (_imgCount * 2) - this.listImg.Items.Count;
+            numOfPage = (oddCount * 2) - this.listImg.Items.Count;
             this.radioSeq.IsChecked = true;
         }
 
@@ -314,9 +314,9 @@ namespace PelroLor
                 try
                 {
                     var stringnum = System.IO.Path.GetFileNameWithoutExtension(fi.FullName).Substring(1);
-                    int num = Convert.ToInt16(stringnum);
+                    int pageNumber = Convert.ToInt16(stringnum);
                     PelroLor.WinGrabBook.FileInfo tag;
-                    tag.index = num;
+                    tag.index = pageNumber;
                     tag.filename = fi.FullName;
                     ListBoxItem item = new ListBoxItem();
                     item.Content = System.IO.Path.GetFileNameWithoutExtension(fi.FullName);

@@ -309,35 +309,35 @@ namespace PelroLor
         {
             // Needs a paper item selected; the paper size is in hundredths of an inch and is
             // converted with dpi.
-            PaperSize size1 = (comboPaper.SelectedItem as ComboBoxItem).Tag as PaperSize;
-            System.Windows.Size size2 = new System.Windows.Size(size1.Width * dpi / 100, size1.Height * dpi / 100);
+            PaperSize paperSize = (comboPaper.SelectedItem as ComboBoxItem).Tag as PaperSize;
+            System.Windows.Size pageSize = new System.Windows.Size(paperSize.Width * dpi / 100, paperSize.Height * dpi / 100);
             double temp;
             if (btnDirectionH.IsChecked.Value)
             {
-                if (size2.Width < size2.Height)
+                if (pageSize.Width < pageSize.Height)
                 {
-                    temp = size2.Height;
-                    size2.Height = size2.Width;
-                    size2.Width = temp;
+                    temp = pageSize.Height;
+                    pageSize.Height = pageSize.Width;
+                    pageSize.Width = temp;
                 }
             }
             else
             {
-                if (size2.Width > size2.Height)
+                if (pageSize.Width > pageSize.Height)
                 {
-                    temp = size2.Height;
-                    size2.Height = size2.Width;
-                    size2.Width = temp;
+                    temp = pageSize.Height;
+                    pageSize.Height = pageSize.Width;
+                    pageSize.Width = temp;
                 }
             }
 
 
-            border.Height = size2.Height;
-            border.Width = size2.Width;
+            border.Height = pageSize.Height;
+            border.Width = pageSize.Width;
             // The printable area is the page minus the margins set from the printer's printable
             // area.
-            canvas.Height = size2.Height - canvas.Margin.Top - canvas.Margin.Bottom;
-            canvas.Width = size2.Width - canvas.Margin.Left - canvas.Margin.Right;
+            canvas.Height = pageSize.Height - canvas.Margin.Top - canvas.Margin.Bottom;
+            canvas.Width = pageSize.Width - canvas.Margin.Left - canvas.Margin.Right;
 
             img.Height = img.Source.Height;
             img.Width = img.Source.Width;
@@ -380,13 +380,13 @@ namespace PelroLor
                 // Page list like "1,3 5-7": separated by spaces or commas, ranges written as "a-b"
                 // and counted from 1.
                 parts = textPage.Text.Split(' ', ',');
-                foreach (String i in parts)
+                foreach (String part in parts)
                 {
-                    if (i == String.Empty)
+                    if (part == String.Empty)
                         continue;
-                    if (i.Contains('-'))
+                    if (part.Contains('-'))
                     {
-                        items = i.Split('-');
+                        items = part.Split('-');
                         // Entries that fail to parse as Int16 are skipped without telling the
                         // user; numbers outside 1..page count are ignored.
                         if (items.Length >= 2)
@@ -407,9 +407,9 @@ namespace PelroLor
                     {
                         try
                         {
-                            Int16 data = Convert.ToInt16(i);
-                            if (data <= printPage.Length && data > 0)
-                                printPage[data - 1] = true;
+                            Int16 page = Convert.ToInt16(part);
+                            if (page <= printPage.Length && page > 0)
+                                printPage[page - 1] = true;
                         }
                         catch { }
                     }
@@ -463,10 +463,10 @@ namespace PelroLor
             }
 
             // Drawn from the top-left of the visible area, not centred.
-            RectangleF Rect = new RectangleF(new PointF(0, 0), size);
+            RectangleF drawRect = new RectangleF(new PointF(0, 0), size);
             try
             {
-                e.Graphics.DrawImage(img, Rect);
+                e.Graphics.DrawImage(img, drawRect);
             }
             catch (Exception exp)
             {

@@ -136,14 +136,14 @@ namespace PelroLor
                     int offset = 0;
                     // Writes in chunks of up to 2048 bytes so progress can be reported between
                     // them; an empty file writes nothing and reports no progress.
-                    int bytesRead = bytes.Length > 2048 ? 2048 : bytes.Length;
+                    int chunkSize = bytes.Length > 2048 ? 2048 : bytes.Length;
                     while (offset < bytes.Length)
                     {
-                        requestStream.Write(bytes, offset, bytesRead);
-                        offset += bytesRead;
+                        requestStream.Write(bytes, offset, chunkSize);
+                        offset += chunkSize;
                         // Shrinks the last chunk to what remains; for 5000 bytes the writes are
                         // 2048, 2048 and 904, reporting 40, 81 and 100 percent.
-                        bytesRead = (bytes.Length - offset) < bytesRead ? bytes.Length - offset : bytesRead;
+                        chunkSize = (bytes.Length - offset) < chunkSize ? bytes.Length - offset : chunkSize;
                         (sender as BackgroundWorker).ReportProgress((int)((double)offset / (double)bytes.Length * 100.0));
                     }
                 }
