@@ -1,5 +1,5 @@
 /*
- * Stand-in for the vendor's BarcodeR.dll, as 002_BarcodeTool/src/BarcodeR.cs imports it.
+ * Stand-in for the vendor's BarcodeR.dll, as BarcodeTool/src/BarcodeR.cs imports it.
  * Only the functions that BarcodeTool calls are here; the reading itself is done by libzbar,
  * on the image loaded with libstb and turned into 8-bit grey (Y800).
  *
