@@ -509,8 +509,7 @@ namespace PelroLor
 
         private void InitializeWinCanvas()
         {
-            // A fitMode of 1 selects the no-cut raw fit. Any other value uses plain raw.
-            winCanvas.fitMode = videoProperty.fitMode == 1 ? WinCanvas.fitModeSetting.RAW_noCut : WinCanvas.fitModeSetting.RAW;
+            winCanvas.fitMode = FitSetting;
             winCanvas.UpdateMask = new WinCanvas.UpdateRoi(UpdateRoi);
 
             borderHost.SizeChanged += new SizeChangedEventHandler(HostToWinCanvas_SizeChanged);
@@ -587,7 +586,7 @@ namespace PelroLor
             // mode 0.
             if (videoProperty.Scale <= 1.0)
             {
-                LightDXDLL.AD_ANNOTATE_SetFitMode(hldxPtr, (videoProperty.fitMode == 1) ? (int)WinCanvas.fitModeSetting.RAW_noCut : (int)WinCanvas.fitModeSetting.RAW);
+                LightDXDLL.AD_ANNOTATE_SetFitMode(hldxPtr, (int)FitSetting);
             }
             else
             {
@@ -604,7 +603,7 @@ namespace PelroLor
             // mode 0.
             if (videoProperty.Scale == 1.0)
             {
-                LightDXDLL.AD_ANNOTATE_SetFitMode(hldxPtr, (videoProperty.fitMode == 1) ? (int)WinCanvas.fitModeSetting.RAW_noCut : (int)WinCanvas.fitModeSetting.RAW);
+                LightDXDLL.AD_ANNOTATE_SetFitMode(hldxPtr, (int)FitSetting);
             }
             else
             {

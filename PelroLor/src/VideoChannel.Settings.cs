@@ -240,7 +240,7 @@ namespace PelroLor {
         private void checkFit_Checked(object sender, System.Windows.RoutedEventArgs e) {
             this.videoProperty.fitMode = 1;
             this.videoProperty.Scale = 1;
-            this.winCanvas.fitMode = this.videoProperty.fitMode == 1 ? WinCanvas.fitModeSetting.RAW_noCut : WinCanvas.fitModeSetting.RAW;
+            this.winCanvas.fitMode = FitSetting;
             this.winCanvas.Shift = new Point(0, 0);
             SetScaling();
         }
@@ -248,7 +248,7 @@ namespace PelroLor {
         private void checkFit_Unchecked(object sender, System.Windows.RoutedEventArgs e) {
             this.videoProperty.fitMode = 0;
             this.videoProperty.Scale = 1;
-            this.winCanvas.fitMode = this.videoProperty.fitMode == 1 ? WinCanvas.fitModeSetting.RAW_noCut : WinCanvas.fitModeSetting.RAW;
+            this.winCanvas.fitMode = FitSetting;
             this.winCanvas.Shift = new Point(0, 0);
             SetScaling();
         }

@@ -465,7 +465,7 @@ namespace PelroLor
       //fit mode
       try
       {
-        LightDXDLL.AD_ANNOTATE_SetFitMode(hldxPtr, videoProperty.fitMode == 1 ? (int)WinCanvas.fitModeSetting.RAW_noCut : (int)WinCanvas.fitModeSetting.RAW);
+        LightDXDLL.AD_ANNOTATE_SetFitMode(hldxPtr, (int)FitSetting);
       }
       catch (Exception ex)
       {

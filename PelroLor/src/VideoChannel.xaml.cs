@@ -36,6 +36,14 @@ namespace PelroLor {
         }
 
         /// <summary>
+        /// The overlay's and LightDX's fit at zoom 1: a fitMode of 1 selects the no-cut raw fit, any
+        /// other value plain raw.
+        /// </summary>
+        private WinCanvas.fitModeSetting FitSetting {
+            get { return videoProperty.fitMode == 1 ? WinCanvas.fitModeSetting.RAW_noCut : WinCanvas.fitModeSetting.RAW; }
+        }
+
+        /// <summary>
         /// 拍照存檔副檔名
         /// </summary>
         public string SaveFormatExtension {
